@@ -1,0 +1,2163 @@
+using UnityEngine;
+
+using System.Collections.Generic;
+
+public class GameControl : MonoBehaviour
+{
+	public string mode = "easy";
+
+	public Font englishFont;
+	public Font otherFont;
+
+	public AudioClip scoreSound;
+	public AudioClip rewardSound;
+	public AudioClip clamSound;
+
+	public AudioClip[] specialStartSounds;
+
+
+	public int showItem;
+
+	public AudioClip[] sound100;
+
+	public Theme[] themes;
+
+	public string version = "0.1";
+
+	public Transform coinPrefab;
+	public Transform[] specials;
+
+	public string dashWord = "Dash";
+
+	public Color buttonBackground = new Color(0.2f, 0.2f, 0.2f, 1f);
+	public Color buttonForeground = Color.white;
+
+	public Color wipeColor = new Color(0.37f, 0.62f, 1f, 1f);
+
+	public float spacing = 6f;
+	public int startY = 15;
+
+	[HideInInspector]
+	public string state = "title";
+
+	public float startTimeMultiplier = 0.75f;
+	[HideInInspector]
+	public float timeMultiplier = 1f;
+
+	[HideInInspector]
+	public Transform playerPrefab;
+	[HideInInspector]
+	public Transform obstaclePrefab;
+	[HideInInspector]
+	public Transform obstacle2Prefab;
+	[HideInInspector]
+	public Transform backgroundPrefab;
+	[HideInInspector]
+	public Vector3 scrollVector;
+
+	private GameObject[] coinGOs;
+	private GameObject[] specialGOs;
+	private GameObject[] obstacles;
+	private GameObject[] obstacles2;
+	private Vector3 baseScrollVector;
+
+	private float lastDropY;
+	private bool quickStart;
+
+	[HideInInspector]
+	public string message = string.Empty;
+	private int poolSize = 4;
+	[HideInInspector]
+	public int direction = 1;
+	[HideInInspector]
+	public int score;
+	[HideInInspector]
+	public int bestScore;
+	private int obstacleCount;
+	[HideInInspector]
+	public int coins;
+	[HideInInspector]
+	public int clams;
+	private int keys;
+	private int keyDownBonus = 1;
+	[HideInInspector]
+	public float accelerator = 1f;
+	private int nextCoinScore = 8;
+	[HideInInspector]
+	public string title;
+
+	private AudioSource music;
+	[HideInInspector]
+	public int themeID;
+	[HideInInspector]
+	public string feature = string.Empty;
+	private bool soundOn = true;
+	[HideInInspector]
+	public delegate void UpdateUIListener();
+	[HideInInspector]
+	public UpdateUIListener updateUIListener;
+	[HideInInspector]
+	public delegate void DashListener(bool dashing);
+	[HideInInspector]
+	public DashListener dashListener;
+	[HideInInspector]
+	public string reward; 
+	[HideInInspector]
+	public string rewardTheme = string.Empty;
+
+	[HideInInspector]
+	public int rewardAmount;
+
+	private AudioClip[] startSounds;
+	private AudioClip[] randomSounds;
+
+	[HideInInspector]
+	public bool cheatsOn;
+	public bool tutorial = true;
+	[HideInInspector]
+	public bool dashing;
+
+	private int maxRandom;
+	private bool unlocked100;
+	[HideInInspector]
+	public bool adsOn = true;
+	[HideInInspector]
+	public bool coinDoubler;
+	[HideInInspector]
+	public bool coinDoublerUnlocked;
+
+	private string restoreMessage = string.Empty;
+
+	private Dictionary<string, int> allFriendScores;
+	private Dictionary<string, int> friendScores;
+	public int friendBonus = 50;
+	private List<int> keyDownBonusHistory;
+
+	private bool debug = false;
+	private string collectMessage = string.Empty;
+	private bool batteryConserved = false;
+
+	private Dictionary<string, int> specialCount;
+	public int specialsRequired = 2;
+	private bool specialReady = true;
+	[HideInInspector]
+	public int videoDoublerMinutes = 5;
+
+	private int startCoins = 0;
+	private int unlockedThemes;
+	private int aggregateScore = 0;
+	private bool themeBest = false;
+	private int scoreThemeID = 0;
+
+	[HideInInspector]
+	public bool showUpsell = false;
+	private int lastPosX;
+	private int tutorialCount = 0;
+	private GameObject lastObj;
+	public int upsellID = 0;
+	private string tutorialHint = string.Empty;
+	private int lowScoreCounter = 0;
+	private string gameMenu = "Main";
+
+
+	public GameControl()
+	{
+	}
+
+	public void AddSpecial(string whichVar)
+	{
+		if (specialCount.ContainsKey(whichVar))
+		{
+			specialCount[whichVar]++;
+		}
+		else
+		{
+			specialCount[whichVar] = 1;
+		}
+		collectMessage = string.Empty + specialCount[whichVar] + "/" + specialsRequired + " " + eTranslate.Translate(whichVar);
+		if (updateUIListener != null)
+		{
+			this.updateUIListener();
+		}
+		SetSpecialCount();
+	}
+
+	private void GetSpecialCount()
+	{
+		specialCount = new Dictionary<string, int>();
+		Transform[] array = specials;
+		for (int i = 0; i < array.Length; i++)
+		{
+			Transform transform = array[i];
+			specialCount[transform.name] = PlayerPrefs.GetInt("special" + transform.name);
+		}
+	}
+
+	private void SetSpecialCount()
+	{
+		Transform[] array = specials;
+		for (int i = 0; i < array.Length; i++)
+		{
+			Transform transform = array[i];
+			PlayerPrefs.SetInt("special" + transform.name, specialCount[transform.name]);
+		}
+	}
+
+	private bool UnlockedSpecial()
+	{
+		string text = string.Empty;
+		foreach (KeyValuePair<string, int> current in specialCount)
+		{
+			if (current.Value >= specialsRequired)
+			{
+				text = current.Key;
+				break;
+			}
+		}
+		if (text == string.Empty)
+		{
+			return false;
+		}
+		string text2 = string.Empty;
+		if (text == "eggs")
+		{
+			text2 = "Bunny";
+		}
+		if (text2 == string.Empty)
+		{
+			return false;
+		}
+		int num = ThemeGetOrder(text2);
+		if (num == 0)
+		{
+			return false;
+		}
+		specialCount[text] = 0;
+		SetSpecialCount();
+		int @int = PlayerPrefs.GetInt("theme_" + themes[num].id);
+		bool flag = false;
+		if (@int % 5 == 0)
+		{
+			flag = true;
+		}
+		@int++;
+		if (@int > 1 && @int % 5 == 0)
+		{
+			flag = true;
+		}
+		if (flag)
+		{
+			ThemeUnlock(num, true);
+			return true;
+		}
+		ThemeUnlock(num, false);
+		return false;
+	}
+
+	private void DashingChanged()
+	{
+		if (dashListener != null)
+		{
+			this.dashListener(dashing);
+		}
+	}
+
+	private void AdsDisable()
+	{
+		adsOn = false;
+		PlayerPrefs.SetInt("adsOn", 0);
+		eAds.BannerShow(false);
+	}
+
+	private void UpdateQuests()
+	{
+		eQuests.UpdateQuests();
+	}
+
+	private void Awake()
+	{
+		UnityEngine.Object.DontDestroyOnLoad(this);
+		base.useGUILayout = false;
+		bestScore = PlayerPrefs.GetInt("bestScore");
+		base.InvokeRepeating("UpdateQuests", 600f, 600f);
+		eTimer.Initialize();
+		eGift.Initialize();
+		eNotifications.Initialize(new Color(0.5f, 0.5f, 0.8f), "Star");
+		ImmersiveMode.AddCurrentActivity();
+		coins = PlayerPrefs.GetInt("coins");
+		clams = PlayerPrefs.GetInt("clams", 9);
+		keys = PlayerPrefs.GetInt("keys");
+		adsOn = (PlayerPrefs.GetInt("adsOn", 1) == 1);
+		soundOn = (PlayerPrefs.GetInt("soundOn", 1) == 1);
+		coinDoublerUnlocked = (PlayerPrefs.GetInt("coinDoubler") == 1);
+		coinDoubler = coinDoublerUnlocked;
+		tutorial = (PlayerPrefs.GetInt("tutorial", 1) == 1);
+		batteryConserved = (PlayerPrefs.GetInt("batteryConserved") == 1);
+		if (batteryConserved)
+		{
+			Application.targetFrameRate = 30;
+		}
+		else
+		{
+			Application.targetFrameRate = 60;
+		}
+		GetSpecialCount();
+		music = base.gameObject.AddComponent<UnityEngine.AudioSource>();
+		music.volume = ((!soundOn) ? 0 : 255);
+		base.GetComponent<UnityEngine.AudioSource>().volume = ((!soundOn) ? 0 : 255);
+		ThemeLoad();
+		eTracker.Initialize();
+		base.InvokeRepeating("AnotherMinutePlayed", 60f, 60f);
+		eQuests.onClaimed += new eQuests.QuestEventHandler(QuestClaimed);
+		eReplay.Initialize();
+		eReplay.onRecordingStartedEvent += new eReplay.ReplayEventHandler(RefreshUI);
+		eTranslate.Initialize(englishFont, otherFont);
+		eRating.Initialize(version, "https://play.google.com/store/apps/details?id=com.elvonia.Dive");
+		eSocial.Initialize("diverdash", version);
+		eAds.Initialize();
+		eAds.onVideoSuccess += new eAds.AdEventHandler(onVideoSuccess);
+		eAds.onVideoFailed += new eAds.AdEventHandler(onVideoFailed);
+		List<string> list = new List<string>();
+		List<bool> list2 = new List<bool>();
+		list.Add("com.elvonia.dive.coins1");
+		list2.Add(true);
+		list.Add("com.elvonia.dive.coins2");
+		list2.Add(true);
+		list.Add("com.elvonia.dive.coins3");
+		list2.Add(true);
+		list.Add("com.elvonia.dive.clams1");
+		list2.Add(true);
+		list.Add("com.elvonia.dive.clams2");
+		list2.Add(true);
+		list.Add("com.elvonia.dive.clams3");
+		list2.Add(true);
+		list.Add("com.elvonia.Dive.CoinDoubler");
+		list2.Add(false);
+		eIAP.Initialize(list.ToArray(), list2.ToArray());
+		eIAP.onStoreSuccess += new eIAP.StoreEventHandler(onStoreSuccess);
+		eIAP.onStoreFailed += new eIAP.StoreEventHandler(onStoreFailed);
+		eIAP.onStoreRestore += new eIAP.StoreEventHandler(onStoreRestore);
+		eBonusTimer.Initialize();
+		allFriendScores = new Dictionary<string, int>();
+		friendScores = new Dictionary<string, int>(allFriendScores);
+		ePromo.Initialize("dive", "android");
+	}
+
+	private void onStoreSuccess(string buyStoreID)
+	{
+		Debug.Log("GAMECONTROL: eIAP purchase success: " + buyStoreID);
+		eAnalytics.ItemAcquiredPurchased(buyStoreID);
+		string[] array = buyStoreID.Split(new char[]
+		{
+			'.'
+		});
+		string text = array[array.Length - 1];
+		switch (text)
+		{
+		case "coindoubler":
+			coinDoubler = true;
+			coinDoublerUnlocked = true;
+			PlayerPrefs.SetInt("coinDoubler", 1);
+			reward = "videoDoubler";
+			Reward();
+			break;
+		case "coins1":
+			ClaimReward(2000);
+			break;
+		case "coins2":
+			ClaimReward(10000);
+			break;
+		case "coins3":
+			ClaimReward(40000);
+			break;
+		case "clams1":
+			ClaimClams(200);
+			break;
+		case "clams2":
+			ClaimClams(1000);
+			break;
+		case "clams3":
+			ClaimClams(4000);
+			break;
+		default:
+		{
+			int num = ThemeGetStoreOrder(text);
+			ThemeUnlock(num, true);
+			if (adsOn)
+			{
+				AddCoin(500);
+				AddClam(50);
+			}
+			break;
+		}
+		}
+		AdsDisable();
+		RefreshUI();
+	}
+
+	private void onStoreFailed(string buyStoreID)
+	{
+		if (debug)
+		{
+			Debug.Log("GAMECONTROL: eIAP purchase failed: " + buyStoreID);
+		}
+	}
+
+	private void onStoreRestore(string restoreID)
+	{
+		if (debug)
+		{
+			Debug.Log("GAMECONTROL: eIAP restore: " + restoreID);
+		}
+		string[] array = restoreID.Split(new char[]
+		{
+			'.'
+		});
+		string text = array[array.Length - 1];
+		switch (text)
+		{
+		case "coindoubler":
+			if (!coinDoubler)
+			{
+				coinDoubler = true;
+				coinDoublerUnlocked = true;
+				PlayerPrefs.SetInt("coinDoubler", 1);
+				if (rewardSound)
+				{
+					SoundPlay(rewardSound);
+				}
+				restoreMessage = eTranslate.Translate("restored");
+			}
+			break;
+		default:
+		{
+			int num = ThemeGetStoreOrder(text);
+			if (themes[num].status == "locked")
+			{
+				ThemeUnlock(num, false);
+				restoreMessage = eTranslate.Translate("restored");
+			}
+			break;
+		}
+		}
+		AdsDisable();
+		RefreshUI();
+	}
+
+	private void onVideoSuccess()
+	{
+		Reward();
+	}
+
+	private void onVideoFailed()
+	{
+		if (debug)
+		{
+			Debug.Log("Video failed");
+		}
+	}
+
+	public void CheatToggle()
+	{
+		cheatsOn = !cheatsOn;
+		RefreshUI();
+	}
+
+	public void StoreRestore()
+	{
+		eIAP.Restore();
+	}
+
+	public void StoreBuy(string productID, bool consumable)
+	{
+		if (cheatsOn)
+		{
+			onStoreSuccess(productID);
+		}
+		else
+		{
+			eIAP.Buy(productID);
+		}
+	}
+
+	public void BatteryToggle()
+	{
+		batteryConserved = !batteryConserved;
+		PlayerPrefs.SetInt("batteryConserved", (!batteryConserved) ? 0 : 1);
+		if (batteryConserved)
+		{
+			Application.targetFrameRate = 30;
+		}
+		else
+		{
+			Application.targetFrameRate = 60;
+		}
+		RefreshUI();
+	}
+
+	public void TutorialToggle()
+	{
+		tutorial = !tutorial;
+		PlayerPrefs.SetInt("tutorial", (!tutorial) ? 0 : 1);
+		RefreshUI();
+	}
+
+	public void SoundToggle()
+	{
+		soundOn = !soundOn;
+		PlayerPrefs.SetInt("soundOn", (!soundOn) ? 0 : 1);
+		music.volume = ((!soundOn) ? 0 : 255);
+		base.GetComponent<UnityEngine.AudioSource>().volume = ((!soundOn) ? 0 : 255);
+		SoundPlay(scoreSound);
+		RefreshUI();
+	}
+
+	public void CheatClearAll()
+	{
+		PlayerPrefs.DeleteAll();
+		for (int i = 0; i < themes.Length; i++)
+		{
+			themes[i].status = "locked";
+			if (i == 0)
+			{
+				themes[i].status = "unlocked";
+			}
+		}
+		themeID = 0;
+		eBonusTimer.ClearAll();
+		eGift.ClearAll();
+		coins = 0;
+		clams = 0;
+		keys = 0;
+		score = 0;
+		bestScore = 0;
+		coinDoubler = false;
+		adsOn = true;
+		RefreshUI();
+	}
+
+	private void Start()
+	{
+		Application.LoadLevel("Main");
+	}
+
+	private void ThemeUnlockRandom()
+	{
+		int num = 1;
+		if (themes[num].status != "locked")
+		{
+			int min = 2;
+			int @int = PlayerPrefs.GetInt("freebieCount");
+			if (@int > 2)
+			{
+				min = 0;
+			}
+			num = Random.Range(min, maxRandom);
+		}
+		ThemeUnlock(num, true);
+		eAnalytics.ItemAcquiredEarned(themes[num].id);
+	}
+
+	private void ThemeUnlock(int newThemeID, bool showMenu)
+	{
+		themes[newThemeID].status = "unlocked";
+		int num = PlayerPrefs.GetInt("theme_" + themes[newThemeID].id);
+		num++;
+		if (num == 1)
+		{
+			eQuests.IncrementEvent("EVENT_ID_CHARACTER_UNLOCKED", 1u);
+		}
+		else
+		{
+			this.AddClam(1);
+		}
+		PlayerPrefs.SetInt("theme_" + themes[newThemeID].id, num);
+		if (showMenu)
+		{
+			ThemeSwitch(newThemeID, false);
+			reward = "theme";
+			rewardTheme = themes[newThemeID].id;
+			base.gameObject.BroadcastMessage("DoAction", "Inventory", SendMessageOptions.DontRequireReceiver);
+			base.gameObject.BroadcastMessage("UpdateBuyButton", SendMessageOptions.DontRequireReceiver);
+			if (num == 1)
+			{
+				if (rewardSound)
+				{
+					SoundPlay(rewardSound);
+				}
+			}
+			else if (clamSound)
+			{
+				SoundPlay(clamSound);
+			}
+			if (themes[newThemeID].startSounds.Length > 0)
+			{
+				AudioClip audioClip = themes[newThemeID].startSounds[0];
+				if (audioClip)
+				{
+					SoundPlay(audioClip);
+				}
+			}
+		}
+		UpdateThemeCount();
+	}
+
+	public void ThemeBuy(int newThemeID, bool useClams)
+	{
+		if (useClams && clams >= 100)
+		{
+			AddClam(-100);
+			ThemeUnlock(newThemeID, true);
+		}
+		else
+		{
+			base.gameObject.BroadcastMessage("DoAction", "Shop", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	private void ThemeLoad()
+	{
+		string @string = PlayerPrefs.GetString("themeID", themes[0].id);
+		themeID = ThemeGetOrder(@string);
+		unlockedThemes = 0;
+		string text = string.Empty;
+		for (int i = 0; i < themes.Length; i++)
+		{
+			int num = PlayerPrefs.GetInt("theme_" + themes[i].id);
+			if (num == 0)
+			{
+				themes[i].status = PlayerPrefs.GetString("theme_" + themes[i].id, "locked");
+			}
+			else
+			{
+				themes[i].status = "unlocked";
+				unlockedThemes++;
+			}
+			if (!themes[i].hidden)
+			{
+				maxRandom = i + 1;
+			}
+			if (i == 0)
+			{
+				themes[i].status = "unlocked";
+				if (num == 0)
+				{
+					unlockedThemes++;
+					PlayerPrefs.SetInt("theme_" + themes[i].id, 1);
+				}
+			}
+			text = text + "\n" + themes[i].storeKitID;
+		}
+	}
+
+	public int ThemeGetOrder(string themeName)
+	{
+		int num = 0;
+		Theme[] array = themes;
+		for (int i = 0; i < array.Length; i++)
+		{
+			Theme theme = array[i];
+			if (themeName.ToLower() == theme.id.ToLower())
+			{
+				break;
+			}
+			num++;
+		}
+		return num;
+	}
+
+	private int ThemeGetStoreOrder(string storeID)
+	{
+		int num = 0;
+		storeID = storeID.ToLower();
+		string[] array = storeID.Split(new char[]
+		{
+			'.'
+		});
+		if (array.Length > 1)
+		{
+			storeID = array[array.Length - 1];
+		}
+		Theme[] array2 = themes;
+		for (int i = 0; i < array2.Length; i++)
+		{
+			Theme theme = array2[i];
+			string text = theme.storeKitID.ToLower();
+			if (storeID == text)
+			{
+				break;
+			}
+			num++;
+		}
+		Debug.Log("StoreID: " + storeID + " , themeID: " + num);
+		return num;
+	}
+
+	public Theme ThemeGetTheme(string themeName)
+	{
+		Theme result = null;
+		Theme[] array = themes;
+		for (int i = 0; i < array.Length; i++)
+		{
+			Theme theme = array[i];
+			if (themeName == theme.id)
+			{
+				result = theme;
+				break;
+			}
+		}
+		return result;
+	}
+
+	public void ThemeSwitch(int newThemeID, bool restart)
+	{
+		themeID = newThemeID;
+		PlayerPrefs.SetString("themeID", themes[themeID].id);
+		if (restart)
+		{
+			base.gameObject.BroadcastMessage("DoAction", "Restart", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	private void OnLevelWasLoaded(int level)
+	{
+		Theme theme = themes[themeID];
+		playerPrefab = theme.player;
+		Transform transform = (Transform)UnityEngine.Object.Instantiate(playerPrefab, Vector3.zero, Quaternion.identity);
+		transform.position = Vector3.zero;
+		backgroundPrefab = theme.background;
+		transform = (Transform)UnityEngine.Object.Instantiate(backgroundPrefab, Vector3.zero, Quaternion.identity);
+		transform.position = Vector3.zero;
+		if (Random.Range(0, 2) == 1)
+		{
+			obstaclePrefab = theme.obstacle;
+			obstacle2Prefab = theme.obstacle2;
+		}
+		else
+		{
+			obstaclePrefab = theme.obstacle2;
+			obstacle2Prefab = theme.obstacle;
+		}
+		buttonBackground = theme.buttonBackground;
+		buttonForeground = theme.buttonForeground;
+		wipeColor = theme.wipeColor;
+		startSounds = theme.startSounds;
+		randomSounds = theme.randomSounds;
+		InitGame();
+	}
+
+	private void TimeIncr()
+	{
+		if (state != "playing")
+		{
+			return;
+		}
+		if (tutorial)
+		{
+			return;
+		}
+		float num = Mathf.Clamp(0.5f / (this.obstacleCount + 1), 0.001f, 0.01f);
+		this.timeMultiplier += num;
+	}
+
+	private void InitGame()
+	{
+		this.state = "preloading";
+		this.scrollVector = new Vector3(0f, 0f, 0f);
+		this.baseScrollVector = this.scrollVector;
+		this.direction = 1;
+		this.nextCoinScore = 8;
+		this.timeMultiplier = this.startTimeMultiplier;
+		this.unlocked100 = false;
+		this.rewardTheme = string.Empty;
+		this.restoreMessage = string.Empty;
+		score = 0;
+		AddScore(0);
+		this.obstacleCount = 0;
+		this.keyDownBonus = 1;
+		this.coinGOs = new GameObject[this.poolSize];
+		for (int i = 0; i < coinGOs.Length; i++)
+		{
+			Transform transform = (Transform)UnityEngine.Object.Instantiate(this.coinPrefab, new Vector3(0f, 8f, 0f), Quaternion.identity);
+			if (transform)
+			{
+				transform.name = "Coin" + i;
+				this.coinGOs[i] = transform.gameObject;
+			}
+		}
+		this.specialGOs = new GameObject[this.specials.Length];
+		for (int j = 0; j < specialGOs.Length; j++)
+		{
+			Transform transform2 = (Transform)UnityEngine.Object.Instantiate(this.specials[j], new Vector3(0f, 8f, 0f), Quaternion.identity);
+			if (transform2)
+			{
+				transform2.name = this.specials[j].name;
+				this.specialGOs[j] = transform2.gameObject;
+			}
+		}
+		this.obstacles = new GameObject[this.poolSize * 2];
+		for (int k = 0; k < obstacles.Length; k++)
+		{
+			Transform obstacleTransform;
+			if (k < this.poolSize)
+			{
+				obstacleTransform = (Transform)UnityEngine.Object.Instantiate(this.obstaclePrefab, new Vector3(0f, 10f, 0f), Quaternion.identity);
+			}
+			else
+			{
+				obstacleTransform = (Transform)UnityEngine.Object.Instantiate(this.obstacle2Prefab, new Vector3(0f, 10f, 0f), Quaternion.identity);
+			}
+			if (obstacleTransform)
+			{
+				obstacleTransform.name = "OBJ" + k;
+				this.obstacles[k] = obstacleTransform.gameObject;
+			}
+		}
+		Invoke("HideAndReady", 0.1f);
+		RefreshUI();
+		if (this.specialStartSounds.Length > 0)
+		{
+			this.SoundPlay(this.specialStartSounds[Random.Range(0, this.specialStartSounds.Length)]);
+		}
+	}
+
+	private void HideAndReady()
+	{
+		this.scrollVector = new Vector3(0f, -4f, 0f);
+		this.baseScrollVector = this.scrollVector;
+		for (int i = 0; i < coinGOs.Length; i++)
+		{
+			this.coinGOs[i].SetActive(false);
+		}
+		for (int j = 0; j < specialGOs.Length; j++)
+		{
+			this.specialGOs[j].SetActive(false);
+		}
+		for (int k = 0; k < obstacles.Length; k++)
+		{
+			this.obstacles[k].SetActive(false);
+		}
+		this.state = "title";
+		if (this.quickStart)
+		{
+			base.gameObject.BroadcastMessage("DoAction", "Start", SendMessageOptions.DontRequireReceiver);
+		}
+		base.Invoke("StartDemo", 3f);
+	}
+
+	private void StartDemo()
+	{
+		if (state != "playing")
+		{
+			state = "demo";
+		}
+	}
+
+	public void AddScore(int howMuch)
+	{
+		if (state != "playing")
+		{
+			return;
+		}
+		score += howMuch * keyDownBonus;
+		keyDownBonus++;
+		if (score % 10 == 0)
+		{
+			direction *= -1;
+		}
+		if (scoreSound && howMuch * keyDownBonus > 2)
+		{
+			SoundPlay(this.scoreSound);
+			float num = Mathf.Clamp(1f + (keyDownBonus - 3) * 0.5f, 1f, 3f);
+			base.GetComponent<UnityEngine.AudioSource>().pitch = num;
+		}
+		if (score >= 100 && !unlocked100)
+		{
+			unlocked100 = true;
+			if (sound100 != null)
+			{
+				SoundPlay(sound100[Random.Range(0, sound100.Length)]);
+			}
+			collectMessage = eTranslate.Translate("centurion") + "!";
+		}
+		if (updateUIListener != null)
+		{
+			this.updateUIListener();
+		}
+	}
+
+	private void FriendCoinCheck()
+	{
+		if (friendScores.Count == 0)
+		{
+			return;
+		}
+		string text = string.Empty;
+		foreach (KeyValuePair<string, int> current in friendScores)
+		{
+			if (current.Value <= score + 2)
+			{
+				text = current.Key;
+				break;
+			}
+		}
+		if (text != string.Empty)
+		{
+			ShowCoin(text);
+			friendScores.Remove(text);
+		}
+	}
+
+	private void SpecialReady()
+	{
+		specialReady = true;
+	}
+
+	private void ShowCoin(string theName)
+	{
+		float x = Mathf.Sign(Random.Range(-1, 1)) * 3f;
+		bool flag = true;
+		int num = Random.Range(0, this.specialGOs.Length);
+		if (specialReady)
+		{
+			string name = specialGOs[num].name;
+			if (specialCount.ContainsKey(name) && score > 15)
+			{
+				specialReady = false;
+				int num2 = specialCount[name];
+				if (Random.Range(0, Mathf.Clamp((num2 + 1) * 2, 3, 17)) == 0)
+				{
+					flag = false;
+					CancelInvoke("SpecialReady");
+					Invoke("SpecialReady", 10f);
+				}
+			}
+		}
+		if (flag)
+		{
+			CheckCoinDoubler();
+			int num3 = 0;
+			int num4 = this.poolSize;
+			int i = num3;
+			while (i < num4)
+			{
+				if (!this.coinGOs[i].activeSelf)
+				{
+					this.coinGOs[i].SetActive(true);
+					this.coinGOs[i].SendMessage("Init", new Vector3(x, startY + this.spacing * 0.5f, -0.45f), SendMessageOptions.DontRequireReceiver);
+					this.coinGOs[i].SendMessage("Rename", theName, SendMessageOptions.DontRequireReceiver);
+					break;
+				}
+				i++;
+			}
+		}
+		else if (!this.specialGOs[num].activeSelf)
+		{
+			this.specialGOs[num].SetActive(true);
+			this.specialGOs[num].SendMessage("Init", new Vector3(x, startY + this.spacing * 0.5f, -0.45f), SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	private void AddObstacle()
+	{
+		int num = Random.Range(-2, 2);
+		float num2 = 0f;
+		if (tutorial)
+		{
+			tutorialCount++;
+			if (tutorialCount % 2 == 0)
+			{
+				if (lastObj != null)
+				{
+					num2 = lastObj.transform.position.x;
+				}
+				num = this.lastPosX;
+			}
+			lastPosX = num;
+		}
+		int num3 = 0;
+		int num4 = this.poolSize;
+		if (num < 0)
+		{
+			num3 = this.poolSize;
+			num4 = this.poolSize * 2;
+		}
+		for (int i = num3; i < num4; i++)
+		{
+			if (!this.obstacles[i].activeSelf)
+			{
+				this.obstacles[i].SetActive(true);
+				this.obstacles[i].SendMessage("Init", new Vector3((float)num, (float)startY, -0.5f), SendMessageOptions.DontRequireReceiver);
+				if (num2 != 0f)
+				{
+					this.obstacles[i].transform.position = new Vector3(num2, this.obstacles[i].transform.position.y, this.obstacles[i].transform.position.z);
+				}
+				this.lastObj = this.obstacles[i];
+				break;
+			}
+		}
+		lastDropY = 0f;
+		if (state == "playing")
+		{
+			obstacleCount++;
+		}
+		if (obstacleCount > 2)
+		{
+			AddScore(1);
+		}
+		TimeIncr();
+	}
+
+	public void AddClam(int howMany)
+	{
+		clams += howMany;
+		PlayerPrefs.SetInt("clams", clams);
+		if (updateUIListener != null)
+		{
+			this.updateUIListener();
+		}
+	}
+
+	public void AddCoin(int howMany)
+	{
+		coins += howMany;
+		PlayerPrefs.SetInt("coins", coins);
+		if (updateUIListener != null)
+		{
+			this.updateUIListener();
+		}
+	}
+
+	public void AddKey(int howMany)
+	{
+		keys += howMany;
+		PlayerPrefs.SetInt("keys", keys);
+		if (updateUIListener != null)
+		{
+			this.updateUIListener();
+		}
+	}
+
+	public void RewardCharacters()
+	{
+		reward = "freebieCharacter";
+		base.gameObject.BroadcastMessage("DoAction", "UnlockCoins", SendMessageOptions.DontRequireReceiver);
+	}
+
+	public void Twitter()
+	{
+		if (PlayerPrefs.GetInt("twitter") == 0)
+		{
+			reward = "coins";
+			rewardAmount = 100;
+			Invoke("Reward", 1f);
+		}
+		PlayerPrefs.SetInt("twitter", 1);
+		Application.OpenURL("http://twitter.com/ezonecom");
+	}
+
+	public void Facebook()
+	{
+		if (PlayerPrefs.GetInt("facebook") == 0)
+		{
+			reward = "clams";
+			rewardAmount = 10;
+			Invoke("Reward", 1f);
+		}
+		PlayerPrefs.SetInt("facebook", 1);
+		Application.OpenURL("http://facebook.com/ezonecom");
+	}
+
+	public void Reward()
+	{
+		string text = "RewardTheme";
+		switch (reward)
+		{
+		case "coins":
+			if (coinDoubler)
+			{
+				rewardAmount *= 2;
+			}
+			AddCoin(rewardAmount);
+			eAnalytics.CurrencyAcquiredRewardedAd(rewardAmount, coins);
+			text = "RewardCoins";
+			if (rewardSound)
+			{
+				SoundPlay(rewardSound);
+			}
+			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			break;
+		case "clams":
+			AddClam(rewardAmount);
+			text = "RewardClams";
+			if (clamSound)
+			{
+				SoundPlay(clamSound);
+			}
+			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			break;
+		case "freebieCharacter":
+			rewardAmount = Random.Range(10, 16) * 10;
+			if (Random.Range(0, 10) == 0)
+			{
+				rewardAmount = Random.Range(15, 23) * 10;
+			}
+			if (coinDoubler)
+			{
+				rewardAmount *= 2;
+			}
+			AddCoin(rewardAmount);
+			eAnalytics.CurrencyAcquiredTimed(rewardAmount, coins);
+			text = "RewardCoins";
+			if (rewardSound)
+			{
+				SoundPlay(rewardSound);
+			}
+			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			feature = string.Empty;
+			break;
+		case "theme":
+			if (rewardSound)
+			{
+				SoundPlay(rewardSound);
+			}
+			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			break;
+		case "videoCoins":
+			rewardAmount = 20;
+			if (coinDoubler)
+			{
+				rewardAmount *= 2;
+			}
+			AddCoin(rewardAmount);
+			eAnalytics.CurrencyAcquiredRewardedAd(rewardAmount, coins);
+			text = "RewardCoins";
+			if (rewardSound)
+			{
+				SoundPlay(rewardSound);
+			}
+			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			break;
+		case "videoDoubler":
+			coinDoubler = true;
+			eTimer.StartTimer("coinDoubler", 60 * videoDoublerMinutes);
+			text = "RewardCoinDoubler";
+			if (rewardSound)
+			{
+				SoundPlay(rewardSound);
+			}
+			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			break;
+		case "quest":
+			if (coinDoubler)
+			{
+				rewardAmount *= 2;
+			}
+			AddCoin(rewardAmount);
+			text = "RewardCoins";
+			if (rewardSound)
+			{
+				SoundPlay(rewardSound);
+			}
+			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			break;
+		case "freebie":
+		{
+			int @int = PlayerPrefs.GetInt("freebieCount");
+			if (@int < 2)
+			{
+				rewardAmount = Random.Range(10, 13) * 10;
+			}
+			else
+			{
+				rewardAmount = Random.Range(6, 11) * 10;
+				if (Random.Range(0, 10) == 0)
+				{
+					rewardAmount = Random.Range(10, 15) * 10;
+				}
+			}
+			PlayerPrefs.SetInt("freebieCount", @int + 1);
+			if (coinDoubler)
+			{
+				rewardAmount *= 2;
+			}
+			AddCoin(rewardAmount);
+			eAnalytics.CurrencyAcquiredTimed(rewardAmount, coins);
+			text = "RewardCoins";
+			if (rewardSound)
+			{
+				SoundPlay(rewardSound);
+			}
+			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			break;
+		}
+		case "character":
+			ThemeUnlockRandom();
+			feature = string.Empty;
+			break;
+		}
+	}
+
+	public void RewardCoinsMenuAfter()
+	{
+		if (rewardAmount > 50 && !eRating.IsRated() && unlockedThemes > 2 && coins >= 100)
+		{
+			eRating.Disable();
+			base.gameObject.BroadcastMessage("DoAction", "RateUs", SendMessageOptions.DontRequireReceiver);
+		}
+		else
+		{
+			base.gameObject.BroadcastMessage("DoAction", "GameOver", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	public void FeatureVideoCheck()
+	{
+		if (feature == "EarnStarsActive")
+		{
+			FeatureChoose();
+		}
+	}
+
+	public void FeatureChoose()
+	{
+		this.upsellID = RandomLockedID();
+		base.gameObject.BroadcastMessage("UpdateUpsellIcon", SendMessageOptions.DontRequireReceiver);
+	}
+
+	public void FeatureChooseOLD()
+	{
+		string text = feature;
+		string text2 = string.Empty;
+		if (eAds.VideoIsReady() && text != "EarnStarsActive" && !eReplay.isPrimed && Random.Range(0, 3) == 0)
+		{
+			text2 = "EarnStarsActive";
+		}
+		if (coins >= 100 && text != "SmashBuyActive")
+		{
+			text2 = "SmashBuyActive";
+		}
+		if (eBonusTimer.MinutesToGo() == "0:00" && text != "SmashFreeActive")
+		{
+			text2 = "SmashFreeActive";
+		}
+		this.upsellID = RandomLockedID();
+		if (text2 == string.Empty)
+		{
+			if (ePromo.fresh)
+			{
+				text2 = "PromoActive";
+			}
+			else
+			{
+				List<string> list = new List<string>();
+				if (text != "MoreGamesActive")
+				{
+					list.Add("MoreGamesActive");
+				}
+				if (text != "InventoryActive")
+				{
+					list.Add("InventoryActive");
+				}
+				if (eSocial.LoggedIn() && text != "LeaderboardActive")
+				{
+					list.Add("LeaderboardActive");
+				}
+				if (!eRating.IsRated() && score > 20 && text != "RateUsActive")
+				{
+					list.Add("RateUsActive");
+				}
+				if (ePromo.ready && !ePromo.clicked && text != "PromoActive")
+				{
+					list.Add("PromoActive");
+				}
+				if (coins >= 50 && coins < 100 && text != "SmashStars")
+				{
+					list.Add("SmashStars");
+				}
+				if (!coinDoubler && eIAP.ready && text != "CoinDoublerActive")
+				{
+					list.Add("CoinDoublerActive");
+				}
+				if (eBonusTimer.MinutesToGo() != "0:00" && text != "SmashTime")
+				{
+					list.Add("SmashTime");
+				}
+				if (this.upsellID != 0)
+				{
+					list.Add("UpsellActive");
+					list.Add("UpsellActive");
+				}
+				text2 = list[Random.Range(0, list.Count)];
+			}
+		}
+		feature = text2;
+		if (feature == "UpsellActive")
+		{
+			base.gameObject.BroadcastMessage("UpdateUpsellIcon", SendMessageOptions.DontRequireReceiver);
+		}
+		if (feature == "InviteRewardActive")
+		{
+			UpdateCharacterRewardIcon();
+		}
+	}
+
+	public void UpdateCharacterRewardIcon()
+	{
+		base.gameObject.BroadcastMessage("UpdateFriendRewardIcon", "Monkey", SendMessageOptions.DontRequireReceiver);
+	}
+
+	private int RandomLockedID()
+	{
+		List<int> list = new List<int>();
+		int result = 0;
+		for (int i = 1; i < maxRandom; i++)
+		{
+			if (themes[i].status == "locked")
+			{
+				list.Add(i);
+			}
+		}
+		if (list.Count > 0)
+		{
+			result = list[Random.Range(0, list.Count)];
+		}
+		return result;
+	}
+
+	public void MoreGames()
+	{
+		eAds.MoreGames();
+	}
+
+	public void ShowUpsell()
+	{
+		showUpsell = true;
+		base.gameObject.BroadcastMessage("DoAction", "Inventory", SendMessageOptions.DontRequireReceiver);
+	}
+
+	public void BuyUpsell()
+	{
+		ThemeBuy(upsellID, false);
+	}
+
+	public void FeatureShow()
+	{
+		string text = feature;
+		switch (text)
+		{
+		case "InviteRewardActive":
+		case "InviteFriendsActive":
+			base.gameObject.BroadcastMessage("DoAction", "FriendInvite", SendMessageOptions.DontRequireReceiver);
+			break;
+		case "UpsellActive":
+			ThemeBuy(upsellID, false);
+			break;
+		case "PromoActive":
+			ePromo.Download();
+			break;
+		case "CoinDoublerActive":
+			StoreBuy("com.elvonia.Dive.CoinDoubler", false);
+			break;
+		case "InventoryActive":
+			base.gameObject.BroadcastMessage("DoAction", "Inventory", SendMessageOptions.DontRequireReceiver);
+			break;
+		case "MoreGamesActive":
+			MoreGames();
+			break;
+		case "ShareActive":
+			base.gameObject.BroadcastMessage("DoAction", "Share", SendMessageOptions.DontRequireReceiver);
+			break;
+		case "LeaderboardActive":
+			eSocial.ShowUI();
+			break;
+		case "RateUsActive":
+			eRating.Show();
+			break;
+		case "EarnStarsActive":
+			eAds.VideoShow();
+			break;
+		case "SmashBuyActive":
+			reward = "character";
+			base.gameObject.BroadcastMessage("DoAction", "Unlock", SendMessageOptions.DontRequireReceiver);
+			break;
+		case "SmashFreeActive":
+			reward = "freebie";
+			eBonusTimer.Reset();
+			base.gameObject.BroadcastMessage("DoAction", "UnlockCoins", SendMessageOptions.DontRequireReceiver);
+			break;
+		}
+	}
+
+	public void GoFishing()
+	{
+		reward = "character";
+		base.gameObject.BroadcastMessage("DoAction", "Unlock", SendMessageOptions.DontRequireReceiver);
+	}
+
+	public void OpenChest()
+	{
+		reward = "freebie";
+		eBonusTimer.Reset();
+		base.gameObject.BroadcastMessage("DoAction", "UnlockCoins", SendMessageOptions.DontRequireReceiver);
+	}
+
+	public void CheatFreebieIncr(int howMuch)
+	{
+		int @int = PlayerPrefs.GetInt("freebieCount");
+		PlayerPrefs.SetInt("freebieCount", @int + 1);
+		RefreshUI();
+	}
+
+	public string CheckCoinDoubler()
+	{
+		string result = string.Empty;
+		if (coinDoublerUnlocked)
+		{
+			coinDoubler = true;
+		}
+		else
+		{
+			int num = eTimer.TimeLeft("coinDoubler");
+			if (Mathf.Abs(num) > 60 * (videoDoublerMinutes + 1))
+			{
+				coinDoubler = false;
+				eTimer.ClearTimer("coinDoubler");
+			}
+			else if (num <= 0)
+			{
+				coinDoubler = false;
+			}
+			else
+			{
+				coinDoubler = true;
+				result = ConvertTime(num);
+			}
+		}
+		return result;
+	}
+
+	public string GetData(string whichVar)
+	{
+		string result = string.Empty;
+		string text = whichVar;
+		switch (text)
+		{
+		case "doubler_desc":
+			result = string.Format(eTranslate.Translate("doubler_desc"), this.videoDoublerMinutes);
+			return result;
+		case "timed_unlock":
+			result = string.Format(eTranslate.Translate("timed_unlock"), this.videoDoublerMinutes);
+			return result;
+		case "streak":
+		{
+			int streak = eGift.GetStreak();
+			if (streak > 0)
+			{
+				result = string.Format(eTranslate.Translate("streak"), streak);
+			}
+			return result;
+		}
+		case "coinDoublerUnlocked":
+			result = "on";
+			if (coinDoublerUnlocked)
+			{
+				result = "off";
+			}
+			return result;
+		case "coinDoubler":
+			result = CheckCoinDoubler();
+			return result;
+		case "twitter_follow":
+			if (PlayerPrefs.GetInt("twitter") == 0)
+			{
+				result = eTranslate.Translate(whichVar);
+			}
+			else
+			{
+				result = " ";
+			}
+			return result;
+		case "facebook_like":
+			if (PlayerPrefs.GetInt("facebook") == 0)
+			{
+				result = eTranslate.Translate(whichVar);
+			}
+			else
+			{
+				result = " ";
+			}
+			return result;
+		case "aggregrate_score":
+			result = eTranslate.Translate("aggregate_score") + ": " + aggregateScore;
+			return result;
+		case "theme_best":
+			if (themeBest)
+			{
+				result = eTranslate.Translate(themes[scoreThemeID].title) + " " + eTranslate.Translate("new_best");
+			}
+			else
+			{
+				result = string.Empty;
+			}
+			return result;
+		case "score_theme":
+			if (PlayerPrefs.GetInt("bestScore_" + themes[themeID].id) == 0)
+			{
+				result = string.Empty;
+			}
+			else
+			{
+				result = eTranslate.Translate("best") + ": " + PlayerPrefs.GetInt("bestScore_" + themes[themeID].id);
+			}
+			return result;
+		case "clams":
+			result = string.Empty + clams;
+			return result;
+		case "collectmessage":
+			result = this.collectMessage;
+			return result;
+		case "eggs":
+		case "boots":
+			if (specialCount.ContainsKey(whichVar))
+			{
+				result = string.Empty + specialCount[whichVar];
+			}
+			else
+			{
+				result = "0";
+			}
+			return result;
+		case "freegame":
+			result = string.Empty + ((!ePromo.FreeGame()) ? "off" : "on");
+			Debug.Log("LoggedIN: " + result);
+			return result;
+		case "logged_in":
+			result = string.Empty + ((!eSocial.LoggedIn()) ? "off" : "on");
+			Debug.Log("LoggedIN: " + result);
+			return result;
+		case "friend_desc1":
+			result = string.Format(eTranslate.Translate("friend_desc1"), this.friendBonus);
+			return result;
+		case "invite_desc1":
+			result = string.Format(eTranslate.Translate("invite_desc1"), this.friendBonus);
+			return result;
+		case "replay_available":
+			result = string.Empty + ((!eReplay.Available()) ? "off" : "on");
+			return result;
+		case "recording":
+			result = string.Empty + ((!eReplay.isPrimed) ? "off" : "on");
+			return result;
+		case "replay_button":
+			if (eReplay.isPrimed)
+			{
+				result = eTranslate.Translate("stop_recording");
+			}
+			else
+			{
+				result = eTranslate.Translate("start_recording");
+			}
+			return result;
+		case "remove_ads":
+			if (adsOn)
+			{
+				result = eTranslate.Translate("remove_ads");
+			}
+			else
+			{
+				result = string.Empty;
+			}
+			return result;
+		case "upsell_price":
+			result = string.Empty + eIAP.GetPrice("com.elvonia.Dive." + themes[upsellID].storeKitID);
+			return result;
+		case "press_to_dash":
+			result = eTranslate.Translate("press_to_dash");
+			return result;
+		case "restoreMessage":
+			result = restoreMessage;
+			return result;
+		case "battery":
+			result = string.Empty + ((!batteryConserved) ? "off" : "on");
+			return result;
+		case "tutorial":
+			result = string.Empty + ((!tutorial) ? "off" : "on");
+			return result;
+		case "sound":
+			result = string.Empty + ((!soundOn) ? "off" : "on");
+			return result;
+		case "tutorialHint":
+			result = tutorialHint;
+			return result;
+		case "promoOffer":
+			result = ePromo.offer;
+			return result;
+		case "friendCoins":
+			if (Random.Range(0, 2) == 1)
+			{
+				result = "Friend Coins";
+			}
+			else
+			{
+				result = "Invite Friends";
+			}
+			return result;
+		case "cheats":
+			result = "Cheats " + ((!cheatsOn) ? "OFF" : "ON");
+			return result;
+		case "freebieCount":
+			result = "Freebies: " + PlayerPrefs.GetInt("freebieCount");
+			return result;
+		case "themeName":
+			result = themes[themeID].id;
+			return result;
+		case "rewardAmount":
+			result = string.Empty + rewardAmount;
+			return result;
+		case "clamTime":
+			result = eGift.SecondsUntilHourBonusReady();
+			if (result == "00:00")
+			{
+				result = eTranslate.Translate("free");
+			}
+			if (eGift.dayReady)
+			{
+				result = eTranslate.Translate("free");
+			}
+			return result;
+		case "timeLeft":
+			result = eBonusTimer.MinutesToGo();
+			if (result == "0:00")
+			{
+				result = eTranslate.Translate("free");
+			}
+			return result;
+		case "coinsNeeded":
+			if (coins >= 100)
+			{
+				result = eTranslate.Translate("go_fish");
+			}
+			else
+			{
+				result = string.Empty + coins + "/100";
+			}
+			return result;
+		case "feature":
+			result = feature;
+			return result;
+		case "score":
+			result = string.Empty + score;
+			return result;
+		case "coins":
+			result = string.Empty + this.coins;
+			return result;
+		case "scoreFinal":
+			result = eTranslate.Translate("score") + ": " + score + "\n" + eTranslate.Translate("best") + ": " + bestScore;
+			return result;
+		case "top":
+			result = "top " + bestScore;
+			return result;
+		case "title":
+			result = title;
+			return result;
+		case "version":
+			result = "©ELVONIA.COM 2015-2017 v." + version;
+			return result;
+		case "bonus":
+			if (keyDownBonus <= 2)
+			{
+				result = string.Empty;
+			}
+			else
+			{
+				result = "x" + (keyDownBonus - 1);
+			}
+			return result;
+		case "ad_ready":
+			result = ((!eAds.VideoIsReady()) ? "off" : "on");
+			return result;
+		case "ios":
+			result = "off";
+			return result;
+		case "theme_count":
+			result = string.Concat(new object[]
+			{
+				unlockedThemes,
+				"/",
+				themes.Length
+			});
+			return result;
+		}
+		result = eTranslate.Translate(whichVar);
+		return result;
+	}
+
+	public void TutorialDash(bool dashIt)
+	{
+		bool dashing = this.dashing;
+		if (!dashIt || (!(state == "demo") && !(state == "tutorial")))
+		{
+			this.dashing = false;
+			this.scrollVector = this.baseScrollVector;
+			this.accelerator = 1f;
+		}
+		else
+		{
+			this.dashing = true;
+			this.scrollVector = this.baseScrollVector * 2f * this.accelerator;
+			this.accelerator = 1.1f;
+		}
+		if (state == "tutorial")
+		{
+			if (this.dashing)
+			{
+				this.tutorialHint = eTranslate.Translate("tute_hint1");
+				if (Input.GetMouseButton(0))
+				{
+					this.timeMultiplier = this.startTimeMultiplier;
+				}
+				else
+				{
+					this.timeMultiplier = 0f;
+				}
+			}
+			else
+			{
+				this.tutorialHint = eTranslate.Translate("tute_hint2");
+				if (!Input.GetMouseButton(0))
+				{
+					this.timeMultiplier = this.startTimeMultiplier;
+				}
+				else
+				{
+					this.timeMultiplier = 0f;
+				}
+			}
+			if (updateUIListener != null)
+			{
+				updateUIListener();
+			}
+		}
+		keyDownBonus = 1;
+		if (dashing != this.dashing)
+		{
+			DashingChanged();
+		}
+	}
+
+	private void Update()
+	{
+		bool dashing = this.dashing;
+		if (state == "preloading" || state == "title")
+		{
+			return;
+		}
+		if (state != "demo" && state != "tutorial")
+		{
+			if (Input.GetMouseButton(0) && state == "playing")
+			{
+				this.dashing = true;
+				this.scrollVector = this.baseScrollVector * 2f * this.accelerator;
+				this.accelerator = Mathf.Clamp(this.accelerator + Time.deltaTime, 1f, 2.5f);
+			}
+			else
+			{
+				this.dashing = false;
+				this.scrollVector = this.baseScrollVector;
+				if (this.mode == "easy")
+				{
+					this.scrollVector = new Vector3(this.scrollVector.x, 0f, this.scrollVector.z);
+				}
+				this.accelerator = 1f;
+				this.keyDownBonus = 1;
+			}
+		}
+		this.lastDropY += this.scrollVector.y * Time.deltaTime * this.timeMultiplier;
+		if (Mathf.Abs(this.lastDropY) >= this.spacing)
+		{
+			AddObstacle();
+			if (score >= nextCoinScore)
+			{
+				if (nextCoinScore == 98)
+				{
+					ShowCoin("Centurion");
+				}
+				else
+				{
+					ShowCoin(string.Empty);
+				}
+				this.nextCoinScore = Mathf.FloorToInt((score + 2) / 10f) * 10 + 8;
+			}
+		}
+		if (dashing != this.dashing)
+		{
+			DashingChanged();
+		}
+	}
+
+	private void ResetObstacles()
+	{
+		GameObject[] array = obstacles;
+		for (int i = 0; i < array.Length; i++)
+		{
+			GameObject gameObject = array[i];
+			gameObject.SetActive(false);
+		}
+	}
+
+	public void GameStart()
+	{
+		if (state != "title" && state != "demo" && state != "tutorial")
+		{
+			return;
+		}
+		CancelInvoke("StartDemo");
+		eAnalytics.GameStart();
+		CheckCoinDoubler();
+		this.timeMultiplier = this.startTimeMultiplier;
+		this.lastDropY = 0f;
+		this.keyDownBonusHistory = new List<int>();
+		this.themeBest = false;
+		startCoins = coins;
+		specialReady = true;
+		if (Application.isEditor)
+		{
+			friendScores = new Dictionary<string, int>(this.allFriendScores);
+		}
+		ResetObstacles();
+		if (startSounds.Length > 0)
+		{
+			SoundPlay(startSounds[Random.Range(0, startSounds.Length)]);
+		}
+		CancelInvoke("RandomSound");
+		if (randomSounds.Length > 0)
+		{
+			Invoke("RandomSound", 5f + Random.Range(0, 5));
+		}
+		if (this.tutorial && this.state != "tutorial")
+		{
+			this.gameMenu = "TutorialQuestion";
+			this.state = "tutorial";
+		}
+		else if (this.tutorial)
+		{
+			this.gameMenu = "Tutorial";
+			this.state = "tutorial";
+			AddObstacle();
+		}
+		else
+		{
+			this.gameMenu = "Main";
+			this.state = "playing";
+			AddObstacle();
+		}
+		Invoke("ShowGameMenu", 1f);
+	}
+
+	public void TutorialDone()
+	{
+		TutorialToggle();
+		lowScoreCounter = 0;
+		state = "demo";
+		GameStart();
+	}
+
+	private void ShowGameMenu()
+	{
+		base.gameObject.BroadcastMessage("DoAction", gameMenu, SendMessageOptions.DontRequireReceiver);
+	}
+
+	private void RandomSound()
+	{
+		if (state != "playing")
+		{
+			return;
+		}
+		if (randomSounds.Length > 0)
+		{
+			SoundPlay(randomSounds[Random.Range(0, randomSounds.Length)]);
+		}
+		Invoke("RandomSound", 10f + Random.Range(0, 10));
+	}
+
+	public void GameQuickStart()
+	{
+		quickStart = true;
+		Application.LoadLevel("Main");
+	}
+
+	public void GameReload()
+	{
+		Application.LoadLevel("Main");
+	}
+
+	public void UpdateTitle(string newTitle)
+	{
+		if (title == "\nCrash" && newTitle == string.Empty)
+		{
+			return;
+		}
+		title = newTitle;
+		base.gameObject.BroadcastMessage("UpdateUI", SendMessageOptions.DontRequireReceiver);
+	}
+
+	public void RefreshUI()
+	{
+		base.gameObject.BroadcastMessage("UpdateUI", SendMessageOptions.DontRequireReceiver);
+	}
+
+	private void AnotherMinutePlayed()
+	{
+		eTracker.IncrInt("minutes_played", 1, true);
+		eQuests.IncrementEvent("EVENT_ID_MINUTE_PLAYED", 1u);
+	}
+
+	private void UpdateThemeCount()
+	{
+		unlockedThemes = 0;
+		Theme[] array = themes;
+		for (int i = 0; i < array.Length; i++)
+		{
+			Theme theme = array[i];
+			if (theme.status == "unlocked")
+			{
+				unlockedThemes++;
+			}
+		}
+		eTracker.SetInt("characters_unlocked", unlockedThemes, true);
+		eSocial.ReportProgress("ACHIEVEMENT_ID_CHARACTERS_10", Mathf.Clamp((float)(eTracker.GetInt("characters_unlocked", 0) * 100) / 10f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_CHARACTERS_20", Mathf.Clamp((float)(eTracker.GetInt("characters_unlocked", 0) * 100) / 20f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_CHARACTERS_30", Mathf.Clamp((float)(eTracker.GetInt("characters_unlocked", 0) * 100) / 30f, 0f, 100f));
+	}
+
+	private void CalculateAggregateScore()
+	{
+		aggregateScore = 0;
+		Theme[] array = themes;
+		for (int i = 0; i < array.Length; i++)
+		{
+			Theme theme = array[i];
+			aggregateScore += PlayerPrefs.GetInt("bestScore_" + theme.id);
+		}
+	}
+
+	public void GameOver()
+	{
+		if (state != "playing")
+		{
+			return;
+		}
+		state = "gameover";
+		this.scoreThemeID = themeID;
+		eAnalytics.GameOver();
+		CheckCoinDoubler();
+		MusicStop();
+		if (score < 1)
+		{
+			this.lowScoreCounter++;
+			if (this.lowScoreCounter > 5)
+			{
+				this.tutorial = true;
+			}
+		}
+		else
+		{
+			this.lowScoreCounter = 0;
+		}
+		eTracker.IncrInt("games_played", 1, false);
+		eTracker.IncrInt("points_scored", score, false);
+		eTracker.IncrInt("coins_collected", coins - this.startCoins, false);
+		int @int = PlayerPrefs.GetInt("bestScore_" + themes[themeID].id);
+		if (score > @int)
+		{
+			PlayerPrefs.SetInt("bestScore_" + themes[themeID].id, score);
+			this.themeBest = true;
+		}
+		if (score >= this.bestScore)
+		{
+			this.bestScore = score;
+			PlayerPrefs.SetInt("bestScore", this.bestScore);
+		}
+		CalculateAggregateScore();
+		eSocial.ReportProgress("ACHIEVEMENT_ID_SCORE_100", Mathf.Clamp((float)(score * 100) / 100f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_SCORE_200", Mathf.Clamp((float)(score * 100) / 200f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_SCORE_500", Mathf.Clamp((float)(score * 100) / 500f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_GAMES_100", Mathf.Clamp((float)(eTracker.GetInt("games_played", 0) * 100) / 100f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_GAMES_500", Mathf.Clamp((float)(eTracker.GetInt("games_played", 0) * 100) / 500f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_GAMES_1000", Mathf.Clamp((float)(eTracker.GetInt("games_played", 0) * 100) / 1000f, 0f, 100f));
+		eSocial.ReportScore(score, "LEADERBOARD_ID_SCORE");
+		eSocial.ReportScore(aggregateScore, "LEADERBOARD_ID_AGGREGATE_SCORE");
+		uint num = 1u;
+		eQuests.IncrementEvent("EVENT_ID_GAME_PLAYED", num);
+		num = (uint)score;
+		eQuests.IncrementEvent("EVENT_ID_POINTS_SCORED", num);
+		num = (uint)(coins - this.startCoins);
+		eQuests.IncrementEvent("EVENT_ID_COINS_COLLECTED", num);
+		RefreshUI();
+		Invoke("GameOverMenu", 2f);
+	}
+
+	private void CaptureImage()
+	{
+		eShare.CaptureImage();
+	}
+
+	private void QuestClaimed(string rewardData)
+	{
+		string[] array = rewardData.Split(new char[]
+		{
+			':'
+		});
+		if (array.Length == 2)
+		{
+			if (array[0] == "clams")
+			{
+				ClaimClams(int.Parse(array[1]));
+			}
+			else if (array[0] == "theme")
+			{
+				int num = ThemeGetOrder(array[1]);
+				ThemeUnlock(num, true);
+			}
+			else
+			{
+				ClaimReward(int.Parse(array[1]));
+			}
+		}
+		else
+		{
+			ClaimReward(int.Parse(rewardData));
+		}
+	}
+
+	public void ClaimReward(int rewardCoins)
+	{
+		reward = "quest";
+		rewardAmount = rewardCoins;
+		Reward();
+	}
+
+	public void ClaimClams(int rewardClams)
+	{
+		reward = "clams";
+		rewardAmount = rewardClams;
+		Reward();
+	}
+
+	private void GameOverMenu()
+	{
+		if (!UnlockedSpecial())
+		{
+			if (unlocked100)
+			{
+				int num = ThemeGetOrder("Centurion");
+				int num2 = PlayerPrefs.GetInt("theme_" + themes[num].id);
+				bool flag = false;
+				if (num2 % 5 == 0)
+				{
+					flag = true;
+				}
+				num2++;
+				if (num2 > 1 && num2 % 5 == 0)
+				{
+					flag = true;
+				}
+				if (flag)
+				{
+					ThemeUnlock(num, true);
+				}
+				else
+				{
+					ThemeUnlock(num, false);
+					base.gameObject.BroadcastMessage("DoAction", "GameOver", SendMessageOptions.DontRequireReceiver);
+				}
+			}
+			else
+			{
+				base.gameObject.BroadcastMessage("DoAction", "GameOver", SendMessageOptions.DontRequireReceiver);
+			}
+		}
+		if (adsOn)
+		{
+			eAds.InterShow();
+		}
+	}
+
+	public void SoundPlay(AudioClip clip)
+	{
+		base.GetComponent<UnityEngine.AudioSource>().pitch = 1f;
+		base.GetComponent<UnityEngine.AudioSource>().PlayOneShot(clip);
+	}
+
+	public void MusicPlay(AudioClip clip)
+	{
+		music.clip = clip;
+		music.loop = true;
+		music.Play();
+	}
+
+	public void MusicStop()
+	{
+		music.Stop();
+	}
+
+	private void OnApplicationPause(bool isPaused)
+	{
+		if (isPaused)
+		{
+			AudioListener.volume = 0f;
+			LeaveGame();
+		}
+		else
+		{
+			if (soundOn)
+			{
+				AudioListener.volume = 1f;
+			}
+			eNotifications.Clear();
+		}
+	}
+
+	public void LeaveGame()
+	{
+		eGift.AddNotification(eTranslate.Translate("free_clams_title"), eTranslate.Translate("free_clams_message"));
+		eBonusTimer.AddNotification(eTranslate.Translate("timer_title"), eTranslate.Translate("timer_message"));
+		eNotifications.Schedule(172800, eTranslate.Translate("twoday_title"), eTranslate.Translate("twoday_message"));
+		eNotifications.Schedule(604800, eTranslate.Translate("week_title"), eTranslate.Translate("week_message"));
+	}
+
+	public void QuitGame()
+	{
+		LeaveGame();
+		Application.Quit();
+	}
+
+	public void RewardBonus(int howMuch)
+	{
+		rewardAmount = howMuch * friendBonus;
+		AddCoin(rewardAmount);
+		if (rewardSound)
+		{
+			SoundPlay(rewardSound);
+		}
+		base.gameObject.BroadcastMessage("DoAction", "RewardCoins", SendMessageOptions.DontRequireReceiver);
+		Debug.Log("GAMECONTROL: Reward - " + this.rewardAmount);
+	}
+
+	public void VideoShow(string rewardType = "videoCoins")
+	{
+		reward = rewardType;
+		eAds.VideoShow();
+	}
+
+	private string ConvertTime(int seconds)
+	{
+		if (seconds <= 0)
+		{
+			return string.Empty;
+		}
+		int num = Mathf.FloorToInt((float)seconds / 60f);
+		int num2 = seconds - num * 60;
+		return string.Format("{0:00}:{1:00}", num, num2);
+	}
+}

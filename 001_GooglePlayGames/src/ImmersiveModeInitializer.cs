@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ImmersiveModeInitializer : MonoBehaviour {
+  //============================================================================
+
+  void Awake() {
+    ImmersiveMode.AddCurrentActivity();
+  }
+  //----------------------------------------------------------------------------
+}

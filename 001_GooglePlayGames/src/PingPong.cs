@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class PingPong : MonoBehaviour
+{
+	string state = "initialize";
+	Vector3 startPos;
+	Vector3 endPos;
+	public Vector3 endOffset;
+	public float duration = 1.0f;
+	public float delay;
+	Vector3 delta;
+	
+	void Start()
+	{
+		startPos = transform.position;
+		endPos = startPos + endOffset;
+		state = "ready";
+	}
+	
+	void Update()
+	{
+		// delta is a velocity: an offset of (0,100,0) over 2 s moves 50 units per second.
+		transform.position += delta * Time.deltaTime;
+		
+	}
+	
+	/// <summary>
+	/// Skipped until Start has stored startPos. Later enables jump back to startPos and recompute
+	/// the velocity.
+	/// </summary>
+	void OnEnable()
+	{
+		if(state == "initialize")
+		{
+			return;
+		}
+		
+		transform.position = startPos;
+		delta = endOffset / duration;
+	}
+}
