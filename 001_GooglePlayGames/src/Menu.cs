@@ -127,7 +127,7 @@ public class Menu : MonoBehaviour
 		{
 			if(!gameControl.coinDoublerUnlocked)
 			{
-				gameControl.StoreBuy("com.elvonia.Dive.CoinDoubler");
+				gameControl.StoreBuy("com.elvonia.Dive.CoinDoubler", false);
 			}
 		}
 		else if(action == "FreeCoins")

@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh engine, fresh preferences and no outside traffic for each test.</summary>
+public static class TestGame
+{
+	public static void Reset()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		// Nothing listens on port 9 here: every web request fails at once.
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
+		foreach (Type t in typeof(GameControl).Assembly.GetTypes())
+		{
+			if (t.Namespace != null) continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+			}
+		}
+		UnityEngine.Purchasing.StandardPurchasingModule.approvePurchases = false;
+		UnityEngine.Purchasing.StandardPurchasingModule.ownedProducts.Clear();
+		GooglePlayGames.BasicApi.PlayGamesService.Reset();
+		Assets.SimpleAndroidNotifications.NotificationManager.scheduled.Clear();
+		Host.Reset();
+	}
+
+	/// <summary>The example's scene, launched and past the title into the demo.</summary>
+	public static GameControl Launch()
+	{
+		Reset();
+		GameControl gc = GameScene.Build();
+		Host.Run(3.5f);
+		return gc;
+	}
+
+	public static void Do(GameControl gc, string action)
+	{
+		gc.gameObject.BroadcastMessage("DoAction", action, SendMessageOptions.DontRequireReceiver);
+		Host.Step();
+	}
+
+	public static string OpenMenu()
+	{
+		foreach (Transform child in UnityEngine.Object.FindObjectOfType<Menu>().transform)
+		{
+			if (child.gameObject.activeSelf && child.name != "Game") return child.name;
+		}
+		return string.Empty;
+	}
+}
