@@ -341,6 +341,7 @@ public class GameControl : MonoBehaviour
 		allFriendScores = new Dictionary<string, int>();
 		friendScores = new Dictionary<string, int>(allFriendScores);
 		ePromo.Initialize("dive", "android");
+		eSpecial.Initialize("dive");
 	}
 
 	private void onStoreSuccess(string buyStoreID)

@@ -17,11 +17,8 @@ public static class eBonusTimer {
 		string startString = PlayerPrefs.GetString("timeOfLastFreeChest", string.Empty);
 		if(startString == string.Empty) {
 			Reset();
-		}else if(!DateTime.TryParseExact(startString, "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out startTime)) {
-			Reset();
-		}else if(startTime > DateTime.Now) {
-			// the clock went back: start again from now
-			Reset();
+		}else {
+			startTime = DateTime.ParseExact(startString, "yyyyMMddHHmmss", null);
 		}
 		if(debug) Debug.Log("EBONUSTIMER start: " + startTime.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
 	}

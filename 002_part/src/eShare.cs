@@ -74,6 +74,7 @@ public class eShare : MonoBehaviour {
  
         destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
         File.WriteAllBytes(destination, dataToSave);
+        imagePath = "file://" + destination;
 		
 		Debug.Log("ESHARE: Image captured.");
 	}

@@ -16,7 +16,6 @@ public static class eTranslate {
 
 	private static List<string> languages = new List<string>();
 	private static Dictionary<string, string[]> table = new Dictionary<string, string[]>();
-	private static Dictionary<string, string[]> tableAnyCase = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
 
 	private static string[] otherScripts = { "Russian", "Japanese", "ChineseSimplified", "ChineseTraditional", "Korean", "Hindi", "Arabic" };
 
@@ -37,7 +36,6 @@ public static class eTranslate {
 	private static void Load() {
 		languages = new List<string>();
 		table = new Dictionary<string, string[]>();
-		tableAnyCase = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
 
 		TextAsset textAsset = Resources.Load<TextAsset>("eTranslate");
 		if(textAsset == null) {
@@ -65,7 +63,6 @@ public static class eTranslate {
 				texts[i] = (i + 1 < cells.Length) ? cells[i + 1].Replace("\\n", "\n") : string.Empty;
 			}
 			table[key] = texts;
-			if(!tableAnyCase.ContainsKey(key)) tableAnyCase[key] = texts;
 		}
 
 		if(debug) Debug.Log("ETRANSLATE: " + table.Count + " keys, languages: " + string.Join(",", languages.ToArray()));
@@ -91,7 +88,7 @@ public static class eTranslate {
 		if(key == null) return string.Empty;
 
 		string[] texts;
-		if(!table.TryGetValue(key, out texts) && !tableAnyCase.TryGetValue(key, out texts)) {
+		if(!table.TryGetValue(key, out texts)) {
 			if(debug) Debug.Log("ETRANSLATE: missing key " + key);
 			return key;
 		}
