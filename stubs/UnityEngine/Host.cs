@@ -25,7 +25,7 @@ namespace UnityEngine
 		static readonly List<Action> nextFrame = new List<Action>();
 		static readonly List<string> levelNames = new List<string>();
 		static readonly Dictionary<string, Action> levelBuilders = new Dictionary<string, Action>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 		static HashSet<long> overlaps = new HashSet<long>();
 		static string pendingLevel;
 
@@ -356,7 +356,7 @@ namespace UnityEngine
 
 		static MethodInfo FindMethod(Type type, string name, bool hasValue)
 		{
-			string key = type.FullName + ":" + name + ":" + hasValue;
+			(Type, string, bool) key = (type, name, hasValue);
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
