@@ -333,6 +333,11 @@ public class GameControl : MonoBehaviour
 		list2.Add(true);
 		list.Add("com.elvonia.Dive.CoinDoubler");
 		list2.Add(false);
+		for (int i = 0; i < themes.Length; i++)
+		{
+			list.Add("com.elvonia.Dive." + themes[i].storeKitID);
+			list2.Add(false);
+		}
 		eIAP.Initialize(list.ToArray(), list2.ToArray());
 		eIAP.onStoreSuccess += new eIAP.StoreEventHandler(onStoreSuccess);
 		eIAP.onStoreFailed += new eIAP.StoreEventHandler(onStoreFailed);

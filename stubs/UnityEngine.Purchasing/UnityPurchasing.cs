@@ -15,7 +15,8 @@ namespace UnityEngine.Purchasing {
 		internal static readonly Dictionary<string, string> prices = new Dictionary<string, string> {
 			{ "coins1", "$0.99" }, { "coins2", "$1.99" }, { "coins3", "$4.99" },
 			{ "clams1", "$0.99" }, { "clams2", "$2.99" }, { "clams3", "$4.99" },
-			{ "coindoubler", "$1.99" }
+			{ "coindoubler", "$1.99" },
+			{ "shark", "$0.99" }, { "turtle", "$0.99" }
 		};
 
 		public static StandardPurchasingModule Instance() {
