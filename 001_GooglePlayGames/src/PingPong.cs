@@ -15,6 +15,7 @@ public class PingPong : MonoBehaviour
 		startPos = transform.position;
 		endPos = startPos + endOffset;
 		state = "ready";
+		OnEnable();
 	}
 	
 	void Update()
@@ -25,8 +26,8 @@ public class PingPong : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Skipped until Start has stored startPos. Later enables jump back to startPos and recompute
-	/// the velocity.
+	/// Skipped until Start has stored startPos; Start then calls it. Later enables jump back to
+	/// startPos and recompute the velocity.
 	/// </summary>
 	void OnEnable()
 	{
