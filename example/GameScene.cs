@@ -175,7 +175,9 @@ public static class GameScene
 		Label("Coins", game, "coins");
 		Label("Clams", game, "clams", true);
 		Label("Bonus", game, "bonus");
-		Label("Collect", game, "collectmessage", true).GetComponent<DisplayDataUI>().animateOnChange = DisplayDataUI.ChangeType.SlideIn;
+		DisplayDataUI slide = Label("Collect", game, "collectmessage", true).GetComponent<DisplayDataUI>();
+		slide.animateOnChange = DisplayDataUI.ChangeType.SlideIn;
+		slide.changeVector = new Vector2(0, 100);
 		GameObject dash = Node("DashButton", game, typeof(Image), typeof(ColorChangerDash));
 		Label("Label", dash.transform, "press_to_dash");
 		Node("Tint", game, typeof(Image)).AddComponent<ColorChanger>().useColor = ColorChanger.ColorType.Wipe;
@@ -320,7 +322,10 @@ public static class GameScene
 		Label("Amount", Node("RewardCoins", ui).transform, "rewardAmount");
 		Node("RewardIcon", Node("RewardTheme", ui).transform, typeof(RewardIcon));
 		Label("Amount", Node("RewardClams", ui).transform, "rewardAmount");
-		Node("Glow", Node("RateUs", ui).transform, typeof(Image)).AddComponent<PulseColor>().duration = 1f;
+		PulseColor glow = Node("Glow", Node("RateUs", ui).transform, typeof(Image)).AddComponent<PulseColor>();
+		glow.startColor = Color.white;
+		glow.endColor = Color.blue;
+		glow.duration = 1f;
 		foreach (string name in new string[] { "Language", "Credits", "RewardCoinDoubler", "FriendCoins" }) Node(name, ui);
 		Node("FadeOut", ui, typeof(Image), typeof(CanvasGroup), typeof(Fader)).GetComponent<CanvasGroup>().alpha = 0f;
 	}
