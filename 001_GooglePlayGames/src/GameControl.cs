@@ -418,7 +418,7 @@ public class GameControl : MonoBehaviour
 		switch (text)
 		{
 		case "coindoubler":
-			if (!coinDoubler)
+			if (!coinDoublerUnlocked)
 			{
 				coinDoubler = true;
 				coinDoublerUnlocked = true;
