@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -11,6 +12,8 @@ using Xunit;
 /// <summary>A fresh engine, fresh preferences and no outside traffic for each test.</summary>
 public static class TestGame
 {
+	static Dictionary<FieldInfo, object> initialStatics;
+
 	public static void Reset()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
@@ -18,14 +21,20 @@ public static class TestGame
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		// Nothing listens on port 9 here: every web request fails at once.
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
-		foreach (Type t in typeof(GameControl).Assembly.GetTypes())
+		// The game's static state as a new process has it, taken before the first test runs any game code.
+		if (initialStatics == null)
 		{
-			if (t.Namespace != null) continue;
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			initialStatics = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(GameControl).Assembly.GetTypes())
 			{
-				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+				if (t.Namespace != null || t.IsNested || t.Name.StartsWith("<")) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					if (!f.IsInitOnly && !f.IsLiteral) initialStatics[f] = f.GetValue(null);
+				}
 			}
 		}
+		foreach (KeyValuePair<FieldInfo, object> pair in initialStatics) pair.Key.SetValue(null, pair.Value);
 		UnityEngine.Purchasing.StandardPurchasingModule.approvePurchases = false;
 		UnityEngine.Purchasing.StandardPurchasingModule.ownedProducts.Clear();
 		GooglePlayGames.BasicApi.PlayGamesService.Reset();
