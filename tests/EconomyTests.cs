@@ -16,18 +16,6 @@ static class Economy
 	{
 		return time.ToString("yyyyMMddHHmmss");
 	}
-
-	/// <summary>The example's scene launched again on the preferences kept so far, plus those set here.
-	/// Static events still hold the former GameControl: no video, store or quest call after it.</summary>
-	public static GameControl Relaunch(Action prefs)
-	{
-		prefs();
-		PlayerPrefs.Save();
-		Host.Reset();
-		GameControl gc = GameScene.Build();
-		Host.Run(3.5f);
-		return gc;
-	}
 }
 
 public class ShopTests
@@ -64,7 +52,7 @@ public class ShopTests
 		TestGame.Do(gc, "CoinDoublerBuy");
 		Assert.Equal("RewardCoinDoubler", TestGame.OpenMenu());
 
-		gc = Economy.Relaunch(() => PlayerPrefs.SetString("eTimerData", string.Empty));
+		gc = TestGame.Relaunch(() => PlayerPrefs.SetString("eTimerData", string.Empty));
 		Assert.Equal(string.Empty, gc.CheckCoinDoubler());
 		Assert.True(gc.coinDoubler);
 		Assert.False(gc.adsOn);
@@ -113,15 +101,14 @@ public class CoinDoublerTests
 	[Fact]
 	public void ExpiredTimerTurnsTheDoublerOff()
 	{
-		TestGame.Reset();
-		GameControl gc = Economy.Relaunch(() => PlayerPrefs.SetString("eTimerData", "coinDoubler:" + Economy.Stamp(DateTime.Now.AddSeconds(-30)) + "\n"));
+		GameControl gc = TestGame.Launch(() => PlayerPrefs.SetString("eTimerData", "coinDoubler:" + Economy.Stamp(DateTime.Now.AddSeconds(-30)) + "\n"));
 		gc.coinDoubler = true;
 		TestGame.Do(gc, "CoinDoubler");
 		Assert.False(gc.coinDoubler);
 		Assert.Equal(string.Empty, Economy.Widget<Text>("Timer").text);
 		Assert.Equal(0.5f, Economy.Widget<CanvasGroup>("Timer").alpha);
 
-		gc = Economy.Relaunch(() => PlayerPrefs.SetString("eTimerData", "coinDoubler:" + Economy.Stamp(DateTime.Now.AddHours(-1)) + "\n"));
+		gc = TestGame.Relaunch(() => PlayerPrefs.SetString("eTimerData", "coinDoubler:" + Economy.Stamp(DateTime.Now.AddHours(-1)) + "\n"));
 		Assert.Equal(string.Empty, gc.CheckCoinDoubler());
 		Assert.Equal(string.Empty, PlayerPrefs.GetString("eTimerData"));
 	}
@@ -158,7 +145,7 @@ public class FreeClamsTests
 		hourly.Collect();
 		Assert.Equal(9, gc.clams);
 
-		gc = Economy.Relaunch(() => PlayerPrefs.SetString("timeOfLastHourBonus", Economy.Stamp(DateTime.Now.AddHours(-2))));
+		gc = TestGame.Relaunch(() => PlayerPrefs.SetString("timeOfLastHourBonus", Economy.Stamp(DateTime.Now.AddHours(-2))));
 		TestGame.Do(gc, "Gift");
 		hourly = Economy.Widget<GiftCollect>("Hourly");
 		Assert.Equal("FREE", hourly.mainLabel.text);
@@ -172,8 +159,7 @@ public class FreeClamsTests
 	[Fact]
 	public void DailyCardPaysOnTheReadyDayAndKeepsTheStreak()
 	{
-		TestGame.Reset();
-		GameControl gc = Economy.Relaunch(() =>
+		GameControl gc = TestGame.Launch(() =>
 		{
 			PlayerPrefs.SetInt("day", 3);
 			PlayerPrefs.SetString("dayStartDate", Economy.Stamp(DateTime.Today.AddDays(-1)));
@@ -188,7 +174,7 @@ public class FreeClamsTests
 		TestGame.Do(gc, "Gift");
 		Assert.Equal("3 day streak!", Economy.Widget<Text>("Streak").text);
 
-		gc = Economy.Relaunch(() => PlayerPrefs.SetString("dayStartDate", Economy.Stamp(DateTime.Today.AddDays(-2))));
+		gc = TestGame.Relaunch(() => PlayerPrefs.SetString("dayStartDate", Economy.Stamp(DateTime.Today.AddDays(-2))));
 		TestGame.Do(gc, "Gift");
 		Economy.Widget<GiftCollect>("Day1").Collect();
 		Assert.Equal(29, gc.clams);
@@ -204,7 +190,7 @@ public class FreeClamsTests
 		GameObject badge = Economy.Widget<GiftButton>("GiftButton").badgeGO;
 		Assert.Equal("1", badge.GetComponentInChildren<Text>().text);
 
-		gc = Economy.Relaunch(() => PlayerPrefs.SetString("timeOfLastHourBonus", Economy.Stamp(DateTime.Now.AddHours(-2))));
+		gc = TestGame.Relaunch(() => PlayerPrefs.SetString("timeOfLastHourBonus", Economy.Stamp(DateTime.Now.AddHours(-2))));
 		TestGame.Do(gc, "GameOver");
 		Host.Run(0.2f);
 		badge = Economy.Widget<GiftButton>("GiftButton").badgeGO;
@@ -218,8 +204,7 @@ public class ChestAndFishingTests
 	[Fact]
 	public void FreeChestPaidWithCoinsPaysFreebieCoins()
 	{
-		TestGame.Reset();
-		GameControl gc = Economy.Relaunch(() => PlayerPrefs.SetString("timeOfLastFreeChest", Economy.Stamp(DateTime.Now.AddHours(-1))));
+		GameControl gc = TestGame.Launch(() => PlayerPrefs.SetString("timeOfLastFreeChest", Economy.Stamp(DateTime.Now.AddHours(-1))));
 		gc.AddCoin(100);
 		Assert.Equal("5:00", gc.GetData("timeLeft"));
 		TestGame.Do(gc, "CheatReward");
@@ -317,8 +302,7 @@ public class FeaturedPanelTests
 	[Fact]
 	public void PanelPicksByItsRules()
 	{
-		TestGame.Reset();
-		GameControl gc = Economy.Relaunch(() => PlayerPrefs.SetString("dayStartDate", Economy.Stamp(DateTime.Today)));
+		GameControl gc = TestGame.Launch(() => PlayerPrefs.SetString("dayStartDate", Economy.Stamp(DateTime.Today)));
 		// With this seed the random pick is FreeClams and the one-in-five video roll comes up.
 		UnityEngine.Random.InitState(12);
 		TestGame.Do(gc, "GameOver");

@@ -8,26 +8,10 @@ using Xunit;
 
 static class ServiceGame
 {
-	// Start, say no to the tutorial and dash until the crash; the game-over menu follows 2 s later.
-	public static void Round(GameControl gc)
-	{
-		UnityEngine.Random.InitState(1);
-		TestGame.Do(gc, "Start");
-		TestGame.Do(gc, "TutorialNo");
-		Input.SetMouseButton(0, true);
-		for (int i = 0; i < 1800 && gc.state == "playing"; i++) Host.Step();
-		Input.SetMouseButton(0, false);
-		Host.Run(2.5f);
-	}
-
 	// Saved progress first, then the example's scene to the demo.
 	public static GameControl Launch(params string[] unlocked)
 	{
-		TestGame.Reset();
-		foreach (string id in unlocked) PlayerPrefs.SetInt("theme_" + id, 1);
-		GameControl gc = GameScene.Build();
-		Host.Run(3.5f);
-		return gc;
+		return TestGame.Launch(() => { foreach (string id in unlocked) PlayerPrefs.SetInt("theme_" + id, 1); });
 	}
 }
 
@@ -38,7 +22,7 @@ public class QuestsTests
 	{
 		GameControl gc = TestGame.Launch();
 		PlayGamesService.DefineQuest("dive", "EVENT_ID_GAME_PLAYED", 1, "clams:50");
-		ServiceGame.Round(gc);
+		TestGame.Round(gc);
 
 		Assert.Equal("GameOver", TestGame.OpenMenu());
 		Assert.Equal((ulong)gc.score, PlayGamesService.EventCount("EVENT_ID_POINTS_SCORED"));
@@ -81,7 +65,7 @@ public class LeaderboardsAndAchievementsTests
 	{
 		GameControl gc = TestGame.Launch();
 		Assert.Equal("on", gc.GetData("logged_in"));
-		ServiceGame.Round(gc);
+		TestGame.Round(gc);
 
 		Assert.Equal(gc.score, PlayGamesService.bestScores["LEADERBOARD_ID_SCORE"]);
 		Assert.Equal(gc.score, PlayGamesService.bestScores["LEADERBOARD_ID_AGGREGATE_SCORE"]);
@@ -97,12 +81,12 @@ public class LeaderboardsAndAchievementsTests
 	[Fact]
 	public void TheAggregateAddsEachCharactersBestAndUnlockingReportsTheCharacters()
 	{
-		TestGame.Reset();
-		PlayerPrefs.SetInt("bestScore_Shark", 40);
-		PlayerPrefs.SetInt("clams", 100);
-		GameControl gc = GameScene.Build();
-		Host.Run(3.5f);
-		ServiceGame.Round(gc);
+		GameControl gc = TestGame.Launch(() =>
+		{
+			PlayerPrefs.SetInt("bestScore_Shark", 40);
+			PlayerPrefs.SetInt("clams", 100);
+		});
+		TestGame.Round(gc);
 		Assert.Equal(40 + gc.score, PlayGamesService.bestScores["LEADERBOARD_ID_AGGREGATE_SCORE"]);
 
 		gc.ThemeBuy(2, true);

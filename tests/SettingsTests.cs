@@ -26,9 +26,7 @@ public class SettingsTests
 		Assert.Equal("Settings", TestGame.OpenMenu());
 		Application.Quit();
 
-		Host.Reset();
-		gc = GameScene.Build();
-		Host.Run(1f);
+		gc = TestGame.Relaunch();
 		Assert.Equal(new[] { "off", "on", "off" }, new[] { gc.GetData("sound"), gc.GetData("battery"), gc.GetData("tutorial") });
 		Assert.Equal(30, Application.targetFrameRate);
 		Assert.Same(gc.otherFont, eTranslate.activeFont);

@@ -21,7 +21,16 @@ public static class TestGame
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		// Nothing listens on port 9 here: every web request fails at once.
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
-		// The game's static state as a new process has it, taken before the first test runs any game code.
+		UnityEngine.Purchasing.StandardPurchasingModule.approvePurchases = false;
+		UnityEngine.Purchasing.StandardPurchasingModule.ownedProducts.Clear();
+		GooglePlayGames.BasicApi.PlayGamesService.Reset();
+		Assets.SimpleAndroidNotifications.NotificationManager.scheduled.Clear();
+		NewProcess();
+	}
+
+	/// <summary>The game's static state as a new process has it, taken before the first test runs any game code; a fresh engine.</summary>
+	static void NewProcess()
+	{
 		if (initialStatics == null)
 		{
 			initialStatics = new Dictionary<FieldInfo, object>();
@@ -35,20 +44,37 @@ public static class TestGame
 			}
 		}
 		foreach (KeyValuePair<FieldInfo, object> pair in initialStatics) pair.Key.SetValue(null, pair.Value);
-		UnityEngine.Purchasing.StandardPurchasingModule.approvePurchases = false;
-		UnityEngine.Purchasing.StandardPurchasingModule.ownedProducts.Clear();
-		GooglePlayGames.BasicApi.PlayGamesService.Reset();
-		Assets.SimpleAndroidNotifications.NotificationManager.scheduled.Clear();
 		Host.Reset();
 	}
 
-	/// <summary>The example's scene, launched and past the title into the demo.</summary>
-	public static GameControl Launch()
+	/// <summary>The example's scene on fresh preferences (and those prepare sets), run 3.5 s to the demo state.</summary>
+	public static GameControl Launch(Action prepare = null)
 	{
 		Reset();
+		return Relaunch(prepare);
+	}
+
+	/// <summary>The app started again on the preferences kept so far (and those prepare sets), run 3.5 s to the demo state.</summary>
+	public static GameControl Relaunch(Action prepare = null)
+	{
+		if (prepare != null) prepare();
+		PlayerPrefs.Save();
+		NewProcess();
 		GameControl gc = GameScene.Build();
 		Host.Run(3.5f);
 		return gc;
+	}
+
+	/// <summary>Start, no tutorial, dash until the crash; the game-over menu follows 2 s later.</summary>
+	public static void Round(GameControl gc)
+	{
+		UnityEngine.Random.InitState(1);
+		Do(gc, "Start");
+		Do(gc, "TutorialNo");
+		Input.SetMouseButton(0, true);
+		for (int i = 0; i < 1800 && gc.state == "playing"; i++) Host.Step();
+		Input.SetMouseButton(0, false);
+		Host.Run(2.5f);
 	}
 
 	public static void Do(GameControl gc, string action)
