@@ -16,9 +16,9 @@ public static class TestGame
 
 	public static void Reset()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests");
+		if (Directory.Exists(dir)) Directory.Delete(dir, true);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(dir, Guid.NewGuid().ToString("N")));
 		// Nothing listens on port 9 here: every web request fails at once.
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
 		UnityEngine.Purchasing.StandardPurchasingModule.approvePurchases = false;
