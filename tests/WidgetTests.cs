@@ -77,6 +77,11 @@ public class WidgetTests
 		Host.Run(3f);
 		Assert.Equal(0f, crash.color.a);
 		Assert.InRange(shake.anchoredPosition.magnitude, 0f, 0.02f);
+		crash.GetComponent<AnimateUI>().delay = 0.5f;
+		crash.gameObject.SetActive(false);
+		crash.gameObject.SetActive(true);
+		Host.Run(0.75f);
+		Assert.InRange(crash.color.a, 0.7f, 0.8f);
 
 		TestGame.Do(gc, "GameOver");
 		RectTransform over = (RectTransform)Ui("GameOver");
@@ -102,9 +107,19 @@ public class WidgetTests
 		Host.Run(1f);
 		Assert.Equal(100f, hand.position.y, 0);
 		Assert.Equal("Hold to dash", lines.GetComponent<Text>().text);
+		Host.Run(1f);
+		Assert.Equal(0f, hand.position.y, 0);
 		Host.Run(4f);
 		Assert.False(hand.gameObject.activeSelf);
 		Assert.Equal("Let go to stop", lines.GetComponent<Text>().text);
+
+		Fader fader = Ui("FadeOut").GetComponent<Fader>();
+		fader.delay = 0.5f;
+		fader.gameObject.SetActive(true);
+		Host.Run(0.75f);
+		Assert.InRange(fader.GetComponent<CanvasGroup>().alpha, 0.2f, 0.3f);
+		fader.gameObject.SetActive(false);
+		fader.delay = 0f;
 
 		TestGame.Do(gc, "Restart");
 		Host.Run(0.5f);

@@ -45,7 +45,7 @@ public class AnimateUI : MonoBehaviour {
       return;
     }
     image.color = startColor;
-    startTime = Time.realtimeSinceStartup;
+    startTime = Time.realtimeSinceStartup + delay;
     InvokeRepeating("ChangeColor", delay, 0.01f);
   }
   //----------------------------------------------------------------------------

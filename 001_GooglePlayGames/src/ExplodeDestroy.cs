@@ -19,7 +19,6 @@ public class ExplodeDestroy : MonoBehaviour {
     // Only objects with exactly two clips follow dashing. The first enumerated state is the normal
     // clip and the second the dash clip.
     if (animation && animation.GetClipCount() == 2) {
-      gameControl.dashListener += DashingChanged;
       int i = 0;
       foreach (AnimationState state in animation) {
         if (i == 0) {
@@ -56,9 +55,15 @@ public class ExplodeDestroy : MonoBehaviour {
     Destroy(gameObject, 0.01f);
   }
   //----------------------------------------------------------------------------
+  void OnEnable() {
+    if (animDash != string.Empty) {
+      gameControl.dashListener += DashingChanged;
+    }
+  }
+  //----------------------------------------------------------------------------
   void OnDisable() {
-    // animDash is filled only on the path where Awake subscribed, so only those objects
-    // unsubscribe here.
+    // animDash is filled only on the path where Awake found two clips, so only those objects
+    // subscribe in OnEnable and unsubscribe here.
     if (animDash != string.Empty) {
       gameControl.dashListener -= DashingChanged;
     }

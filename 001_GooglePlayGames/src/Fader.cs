@@ -56,7 +56,7 @@ public class Fader : MonoBehaviour {
     // Image on the object.
     image.enabled = true;
     canvas.alpha = startColor;
-    startTime = Time.realtimeSinceStartup;
+    startTime = Time.realtimeSinceStartup + delay;
     InvokeRepeating("ChangeColor", delay, 0.01f);
   }
   //----------------------------------------------------------------------------

@@ -846,6 +846,7 @@ public class GameControl : MonoBehaviour
 		this.state = "title";
 		if (this.quickStart)
 		{
+			this.quickStart = false;
 			base.gameObject.BroadcastMessage("DoAction", "Start", SendMessageOptions.DontRequireReceiver);
 		}
 		base.Invoke("StartDemo", 3f);

@@ -20,8 +20,15 @@ public class PingPong : MonoBehaviour
 	
 	void Update()
 	{
-		// delta is a velocity: an offset of (0,100,0) over 2 s moves 50 units per second.
+		// delta is a velocity: an offset of (0,100,0) over 2 s moves 50 units per second. At either
+		// end it turns round, so the object swings between startPos and endPos.
 		transform.position += delta * Time.deltaTime;
+		Vector3 end = Vector3.Dot(delta, endOffset) > 0 ? endPos : startPos;
+		if(Vector3.Dot(end - transform.position, delta) <= 0)
+		{
+			transform.position = 2f * end - transform.position;
+			delta = -delta;
+		}
 		
 	}
 	
