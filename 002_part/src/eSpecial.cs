@@ -103,7 +103,7 @@ public class eSpecial : MonoBehaviour {
 				message = rawSplit[2];
 				newuser = rawSplit[3];
 				
-				if(collected.IndexOf(specialID) != -1) {
+				if((collected + "|").IndexOf("|" + specialID + "|") != -1) {
 					if(debug) Debug.Log("eSpecial: Already has: " + specialID);
 				}else if(newuser == "true") {
 					if(debug) Debug.Log("eSpecial: Must be a new user " + firstTime);

@@ -277,7 +277,8 @@ namespace UnityEngine
 				foreach (GameObject each in tree) MarkDestroyed(each);
 				return;
 			}
-			Component component = (Component)obj;
+			Component component = obj as Component;
+			if (component == null) { obj.destroyed = true; return; }
 			if (component is Transform) { DestroyNow(component.gameObject); return; }
 			Behaviour behaviour = component as Behaviour;
 			if (behaviour != null && component.gameObject.inScene)
