@@ -160,10 +160,6 @@ public class GameControl : MonoBehaviour
 	private string gameMenu = "Main";
 
 
-	public GameControl()
-	{
-	}
-
 	public void AddSpecial(string whichVar)
 	{
 		if (specialCount.ContainsKey(whichVar))
@@ -177,7 +173,7 @@ public class GameControl : MonoBehaviour
 		collectMessage = string.Empty + specialCount[whichVar] + "/" + specialsRequired + " " + eTranslate.Translate(whichVar);
 		if (updateUIListener != null)
 		{
-			this.updateUIListener();
+			updateUIListener();
 		}
 		SetSpecialCount();
 	}
@@ -258,7 +254,7 @@ public class GameControl : MonoBehaviour
 	{
 		if (dashListener != null)
 		{
-			this.dashListener(dashing);
+			dashListener(dashing);
 		}
 	}
 
@@ -276,10 +272,10 @@ public class GameControl : MonoBehaviour
 
 	private void Awake()
 	{
-		UnityEngine.Object.DontDestroyOnLoad(this);
-		base.useGUILayout = false;
+		DontDestroyOnLoad(this);
+		useGUILayout = false;
 		bestScore = PlayerPrefs.GetInt("bestScore");
-		base.InvokeRepeating("UpdateQuests", 600f, 600f);
+		InvokeRepeating("UpdateQuests", 600f, 600f);
 		eTimer.Initialize();
 		eGift.Initialize();
 		eNotifications.Initialize(new Color(0.5f, 0.5f, 0.8f), "Star");
@@ -302,21 +298,21 @@ public class GameControl : MonoBehaviour
 			Application.targetFrameRate = 60;
 		}
 		GetSpecialCount();
-		music = base.gameObject.AddComponent<UnityEngine.AudioSource>();
+		music = gameObject.AddComponent<AudioSource>();
 		music.volume = ((!soundOn) ? 0 : 255);
-		base.GetComponent<UnityEngine.AudioSource>().volume = ((!soundOn) ? 0 : 255);
+		GetComponent<AudioSource>().volume = ((!soundOn) ? 0 : 255);
 		ThemeLoad();
 		eTracker.Initialize();
-		base.InvokeRepeating("AnotherMinutePlayed", 60f, 60f);
-		eQuests.onClaimed += new eQuests.QuestEventHandler(QuestClaimed);
+		InvokeRepeating("AnotherMinutePlayed", 60f, 60f);
+		eQuests.onClaimed += QuestClaimed;
 		eReplay.Initialize();
-		eReplay.onRecordingStartedEvent += new eReplay.ReplayEventHandler(RefreshUI);
+		eReplay.onRecordingStartedEvent += RefreshUI;
 		eTranslate.Initialize(englishFont, otherFont);
 		eRating.Initialize(version, "https://play.google.com/store/apps/details?id=com.elvonia.Dive");
 		eSocial.Initialize("diverdash", version);
 		eAds.Initialize();
-		eAds.onVideoSuccess += new eAds.AdEventHandler(onVideoSuccess);
-		eAds.onVideoFailed += new eAds.AdEventHandler(onVideoFailed);
+		eAds.onVideoSuccess += onVideoSuccess;
+		eAds.onVideoFailed += onVideoFailed;
 		List<string> list = new List<string>();
 		List<bool> list2 = new List<bool>();
 		list.Add("com.elvonia.dive.coins1");
@@ -339,9 +335,9 @@ public class GameControl : MonoBehaviour
 			list2.Add(false);
 		}
 		eIAP.Initialize(list.ToArray(), list2.ToArray());
-		eIAP.onStoreSuccess += new eIAP.StoreEventHandler(onStoreSuccess);
-		eIAP.onStoreFailed += new eIAP.StoreEventHandler(onStoreFailed);
-		eIAP.onStoreRestore += new eIAP.StoreEventHandler(onStoreRestore);
+		eIAP.onStoreSuccess += onStoreSuccess;
+		eIAP.onStoreFailed += onStoreFailed;
+		eIAP.onStoreRestore += onStoreRestore;
 		eBonusTimer.Initialize();
 		allFriendScores = new Dictionary<string, int>();
 		friendScores = new Dictionary<string, int>(allFriendScores);
@@ -353,10 +349,7 @@ public class GameControl : MonoBehaviour
 	{
 		Debug.Log("GAMECONTROL: eIAP purchase success: " + buyStoreID);
 		eAnalytics.ItemAcquiredPurchased(buyStoreID);
-		string[] array = buyStoreID.Split(new char[]
-		{
-			'.'
-		});
+		string[] array = buyStoreID.Split('.');
 		string text = array[array.Length - 1];
 		switch (text)
 		{
@@ -415,10 +408,7 @@ public class GameControl : MonoBehaviour
 		{
 			Debug.Log("GAMECONTROL: eIAP restore: " + restoreID);
 		}
-		string[] array = restoreID.Split(new char[]
-		{
-			'.'
-		});
+		string[] array = restoreID.Split('.');
 		string text = array[array.Length - 1];
 		switch (text)
 		{
@@ -513,7 +503,7 @@ public class GameControl : MonoBehaviour
 		soundOn = !soundOn;
 		PlayerPrefs.SetInt("soundOn", (!soundOn) ? 0 : 1);
 		music.volume = ((!soundOn) ? 0 : 255);
-		base.GetComponent<UnityEngine.AudioSource>().volume = ((!soundOn) ? 0 : 255);
+		GetComponent<AudioSource>().volume = ((!soundOn) ? 0 : 255);
 		SoundPlay(scoreSound);
 		RefreshUI();
 	}
@@ -571,11 +561,11 @@ public class GameControl : MonoBehaviour
 		num++;
 		if (num == 1)
 		{
-			eQuests.IncrementEvent("EVENT_ID_CHARACTER_UNLOCKED", 1u);
+			eQuests.IncrementEvent("EVENT_ID_CHARACTER_UNLOCKED", 1);
 		}
 		else
 		{
-			this.AddClam(1);
+			AddClam(1);
 		}
 		PlayerPrefs.SetInt("theme_" + themes[newThemeID].id, num);
 		if (showMenu)
@@ -583,8 +573,8 @@ public class GameControl : MonoBehaviour
 			ThemeSwitch(newThemeID, false);
 			reward = "theme";
 			rewardTheme = themes[newThemeID].id;
-			base.gameObject.BroadcastMessage("DoAction", "Inventory", SendMessageOptions.DontRequireReceiver);
-			base.gameObject.BroadcastMessage("UpdateBuyButton", SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", "Inventory", SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("UpdateBuyButton", SendMessageOptions.DontRequireReceiver);
 			if (num == 1)
 			{
 				if (rewardSound)
@@ -617,7 +607,7 @@ public class GameControl : MonoBehaviour
 		}
 		else
 		{
-			base.gameObject.BroadcastMessage("DoAction", "Shop", SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", "Shop", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -676,10 +666,7 @@ public class GameControl : MonoBehaviour
 	{
 		int num = 0;
 		storeID = storeID.ToLower();
-		string[] array = storeID.Split(new char[]
-		{
-			'.'
-		});
+		string[] array = storeID.Split('.');
 		if (array.Length > 1)
 		{
 			storeID = array[array.Length - 1];
@@ -721,7 +708,7 @@ public class GameControl : MonoBehaviour
 		PlayerPrefs.SetString("themeID", themes[themeID].id);
 		if (restart)
 		{
-			base.gameObject.BroadcastMessage("DoAction", "Restart", SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", "Restart", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -729,10 +716,10 @@ public class GameControl : MonoBehaviour
 	{
 		Theme theme = themes[themeID];
 		playerPrefab = theme.player;
-		Transform transform = (Transform)UnityEngine.Object.Instantiate(playerPrefab, Vector3.zero, Quaternion.identity);
+		Transform transform = (Transform)Instantiate(playerPrefab, Vector3.zero, Quaternion.identity);
 		transform.position = Vector3.zero;
 		backgroundPrefab = theme.background;
-		transform = (Transform)UnityEngine.Object.Instantiate(backgroundPrefab, Vector3.zero, Quaternion.identity);
+		transform = (Transform)Instantiate(backgroundPrefab, Vector3.zero, Quaternion.identity);
 		transform.position = Vector3.zero;
 		if (Random.Range(0, 2) == 1)
 		{
@@ -762,94 +749,94 @@ public class GameControl : MonoBehaviour
 		{
 			return;
 		}
-		float num = Mathf.Clamp(0.5f / (this.obstacleCount + 1), 0.001f, 0.01f);
-		this.timeMultiplier += num;
+		float num = Mathf.Clamp(0.5f / (obstacleCount + 1), 0.001f, 0.01f);
+		timeMultiplier += num;
 	}
 
 	private void InitGame()
 	{
-		this.state = "preloading";
-		this.scrollVector = new Vector3(0f, 0f, 0f);
-		this.baseScrollVector = this.scrollVector;
-		this.direction = 1;
-		this.nextCoinScore = 8;
-		this.timeMultiplier = this.startTimeMultiplier;
-		this.unlocked100 = false;
-		this.rewardTheme = string.Empty;
-		this.restoreMessage = string.Empty;
+		state = "preloading";
+		scrollVector = new Vector3(0f, 0f, 0f);
+		baseScrollVector = scrollVector;
+		direction = 1;
+		nextCoinScore = 8;
+		timeMultiplier = startTimeMultiplier;
+		unlocked100 = false;
+		rewardTheme = string.Empty;
+		restoreMessage = string.Empty;
 		score = 0;
 		AddScore(0);
-		this.obstacleCount = 0;
-		this.keyDownBonus = 1;
-		this.coinGOs = new GameObject[this.poolSize];
+		obstacleCount = 0;
+		keyDownBonus = 1;
+		coinGOs = new GameObject[poolSize];
 		for (int i = 0; i < coinGOs.Length; i++)
 		{
-			Transform transform = (Transform)UnityEngine.Object.Instantiate(this.coinPrefab, new Vector3(0f, 8f, 0f), Quaternion.identity);
+			Transform transform = (Transform)Instantiate(coinPrefab, new Vector3(0f, 8f, 0f), Quaternion.identity);
 			if (transform)
 			{
 				transform.name = "Coin" + i;
-				this.coinGOs[i] = transform.gameObject;
+				coinGOs[i] = transform.gameObject;
 			}
 		}
-		this.specialGOs = new GameObject[this.specials.Length];
+		specialGOs = new GameObject[specials.Length];
 		for (int j = 0; j < specialGOs.Length; j++)
 		{
-			Transform transform2 = (Transform)UnityEngine.Object.Instantiate(this.specials[j], new Vector3(0f, 8f, 0f), Quaternion.identity);
+			Transform transform2 = (Transform)Instantiate(specials[j], new Vector3(0f, 8f, 0f), Quaternion.identity);
 			if (transform2)
 			{
-				transform2.name = this.specials[j].name;
-				this.specialGOs[j] = transform2.gameObject;
+				transform2.name = specials[j].name;
+				specialGOs[j] = transform2.gameObject;
 			}
 		}
-		this.obstacles = new GameObject[this.poolSize * 2];
+		obstacles = new GameObject[poolSize * 2];
 		for (int k = 0; k < obstacles.Length; k++)
 		{
 			Transform obstacleTransform;
-			if (k < this.poolSize)
+			if (k < poolSize)
 			{
-				obstacleTransform = (Transform)UnityEngine.Object.Instantiate(this.obstaclePrefab, new Vector3(0f, 10f, 0f), Quaternion.identity);
+				obstacleTransform = (Transform)Instantiate(obstaclePrefab, new Vector3(0f, 10f, 0f), Quaternion.identity);
 			}
 			else
 			{
-				obstacleTransform = (Transform)UnityEngine.Object.Instantiate(this.obstacle2Prefab, new Vector3(0f, 10f, 0f), Quaternion.identity);
+				obstacleTransform = (Transform)Instantiate(obstacle2Prefab, new Vector3(0f, 10f, 0f), Quaternion.identity);
 			}
 			if (obstacleTransform)
 			{
 				obstacleTransform.name = "OBJ" + k;
-				this.obstacles[k] = obstacleTransform.gameObject;
+				obstacles[k] = obstacleTransform.gameObject;
 			}
 		}
 		Invoke("HideAndReady", 0.1f);
 		RefreshUI();
-		if (this.specialStartSounds.Length > 0)
+		if (specialStartSounds.Length > 0)
 		{
-			this.SoundPlay(this.specialStartSounds[Random.Range(0, this.specialStartSounds.Length)]);
+			SoundPlay(specialStartSounds[Random.Range(0, specialStartSounds.Length)]);
 		}
 	}
 
 	private void HideAndReady()
 	{
-		this.scrollVector = new Vector3(0f, -4f, 0f);
-		this.baseScrollVector = this.scrollVector;
+		scrollVector = new Vector3(0f, -4f, 0f);
+		baseScrollVector = scrollVector;
 		for (int i = 0; i < coinGOs.Length; i++)
 		{
-			this.coinGOs[i].SetActive(false);
+			coinGOs[i].SetActive(false);
 		}
 		for (int j = 0; j < specialGOs.Length; j++)
 		{
-			this.specialGOs[j].SetActive(false);
+			specialGOs[j].SetActive(false);
 		}
 		for (int k = 0; k < obstacles.Length; k++)
 		{
-			this.obstacles[k].SetActive(false);
+			obstacles[k].SetActive(false);
 		}
-		this.state = "title";
-		if (this.quickStart)
+		state = "title";
+		if (quickStart)
 		{
-			this.quickStart = false;
-			base.gameObject.BroadcastMessage("DoAction", "Start", SendMessageOptions.DontRequireReceiver);
+			quickStart = false;
+			gameObject.BroadcastMessage("DoAction", "Start", SendMessageOptions.DontRequireReceiver);
 		}
-		base.Invoke("StartDemo", 3f);
+		Invoke("StartDemo", 3f);
 	}
 
 	private void StartDemo()
@@ -874,9 +861,9 @@ public class GameControl : MonoBehaviour
 		}
 		if (scoreSound && howMuch * keyDownBonus > 2)
 		{
-			SoundPlay(this.scoreSound);
+			SoundPlay(scoreSound);
 			float num = Mathf.Clamp(1f + (keyDownBonus - 3) * 0.5f, 1f, 3f);
-			base.GetComponent<UnityEngine.AudioSource>().pitch = num;
+			GetComponent<AudioSource>().pitch = num;
 		}
 		if (score >= 100 && !unlocked100)
 		{
@@ -889,7 +876,7 @@ public class GameControl : MonoBehaviour
 		}
 		if (updateUIListener != null)
 		{
-			this.updateUIListener();
+			updateUIListener();
 		}
 	}
 
@@ -924,7 +911,7 @@ public class GameControl : MonoBehaviour
 	{
 		float x = Mathf.Sign(Random.Range(-1, 1)) * 3f;
 		bool flag = true;
-		int num = Random.Range(0, this.specialGOs.Length);
+		int num = Random.Range(0, specialGOs.Length);
 		if (specialReady)
 		{
 			string name = specialGOs[num].name;
@@ -944,24 +931,24 @@ public class GameControl : MonoBehaviour
 		{
 			CheckCoinDoubler();
 			int num3 = 0;
-			int num4 = this.poolSize;
+			int num4 = poolSize;
 			int i = num3;
 			while (i < num4)
 			{
-				if (!this.coinGOs[i].activeSelf)
+				if (!coinGOs[i].activeSelf)
 				{
-					this.coinGOs[i].SetActive(true);
-					this.coinGOs[i].SendMessage("Init", new Vector3(x, startY + this.spacing * 0.5f, -0.45f), SendMessageOptions.DontRequireReceiver);
-					this.coinGOs[i].SendMessage("Rename", theName, SendMessageOptions.DontRequireReceiver);
+					coinGOs[i].SetActive(true);
+					coinGOs[i].SendMessage("Init", new Vector3(x, startY + spacing * 0.5f, -0.45f), SendMessageOptions.DontRequireReceiver);
+					coinGOs[i].SendMessage("Rename", theName, SendMessageOptions.DontRequireReceiver);
 					break;
 				}
 				i++;
 			}
 		}
-		else if (!this.specialGOs[num].activeSelf)
+		else if (!specialGOs[num].activeSelf)
 		{
-			this.specialGOs[num].SetActive(true);
-			this.specialGOs[num].SendMessage("Init", new Vector3(x, startY + this.spacing * 0.5f, -0.45f), SendMessageOptions.DontRequireReceiver);
+			specialGOs[num].SetActive(true);
+			specialGOs[num].SendMessage("Init", new Vector3(x, startY + spacing * 0.5f, -0.45f), SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -978,28 +965,28 @@ public class GameControl : MonoBehaviour
 				{
 					num2 = lastObj.transform.position.x;
 				}
-				num = this.lastPosX;
+				num = lastPosX;
 			}
 			lastPosX = num;
 		}
 		int num3 = 0;
-		int num4 = this.poolSize;
+		int num4 = poolSize;
 		if (num < 0)
 		{
-			num3 = this.poolSize;
-			num4 = this.poolSize * 2;
+			num3 = poolSize;
+			num4 = poolSize * 2;
 		}
 		for (int i = num3; i < num4; i++)
 		{
-			if (!this.obstacles[i].activeSelf)
+			if (!obstacles[i].activeSelf)
 			{
-				this.obstacles[i].SetActive(true);
-				this.obstacles[i].SendMessage("Init", new Vector3((float)num, (float)startY, -0.5f), SendMessageOptions.DontRequireReceiver);
+				obstacles[i].SetActive(true);
+				obstacles[i].SendMessage("Init", new Vector3(num, startY, -0.5f), SendMessageOptions.DontRequireReceiver);
 				if (num2 != 0f)
 				{
-					this.obstacles[i].transform.position = new Vector3(num2, this.obstacles[i].transform.position.y, this.obstacles[i].transform.position.z);
+					obstacles[i].transform.position = new Vector3(num2, obstacles[i].transform.position.y, obstacles[i].transform.position.z);
 				}
-				this.lastObj = this.obstacles[i];
+				lastObj = obstacles[i];
 				break;
 			}
 		}
@@ -1021,7 +1008,7 @@ public class GameControl : MonoBehaviour
 		PlayerPrefs.SetInt("clams", clams);
 		if (updateUIListener != null)
 		{
-			this.updateUIListener();
+			updateUIListener();
 		}
 	}
 
@@ -1031,7 +1018,7 @@ public class GameControl : MonoBehaviour
 		PlayerPrefs.SetInt("coins", coins);
 		if (updateUIListener != null)
 		{
-			this.updateUIListener();
+			updateUIListener();
 		}
 	}
 
@@ -1041,14 +1028,14 @@ public class GameControl : MonoBehaviour
 		PlayerPrefs.SetInt("keys", keys);
 		if (updateUIListener != null)
 		{
-			this.updateUIListener();
+			updateUIListener();
 		}
 	}
 
 	public void RewardCharacters()
 	{
 		reward = "freebieCharacter";
-		base.gameObject.BroadcastMessage("DoAction", "UnlockCoins", SendMessageOptions.DontRequireReceiver);
+		gameObject.BroadcastMessage("DoAction", "UnlockCoins", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void Twitter()
@@ -1092,7 +1079,7 @@ public class GameControl : MonoBehaviour
 			{
 				SoundPlay(rewardSound);
 			}
-			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "clams":
 			AddClam(rewardAmount);
@@ -1101,7 +1088,7 @@ public class GameControl : MonoBehaviour
 			{
 				SoundPlay(clamSound);
 			}
-			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "freebieCharacter":
 			rewardAmount = Random.Range(10, 16) * 10;
@@ -1120,7 +1107,7 @@ public class GameControl : MonoBehaviour
 			{
 				SoundPlay(rewardSound);
 			}
-			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
 			feature = string.Empty;
 			break;
 		case "theme":
@@ -1128,7 +1115,7 @@ public class GameControl : MonoBehaviour
 			{
 				SoundPlay(rewardSound);
 			}
-			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "videoCoins":
 			rewardAmount = 20;
@@ -1143,7 +1130,7 @@ public class GameControl : MonoBehaviour
 			{
 				SoundPlay(rewardSound);
 			}
-			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "videoDoubler":
 			coinDoubler = true;
@@ -1153,7 +1140,7 @@ public class GameControl : MonoBehaviour
 			{
 				SoundPlay(rewardSound);
 			}
-			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "quest":
 			if (coinDoubler)
@@ -1166,7 +1153,7 @@ public class GameControl : MonoBehaviour
 			{
 				SoundPlay(rewardSound);
 			}
-			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "freebie":
 		{
@@ -1195,7 +1182,7 @@ public class GameControl : MonoBehaviour
 			{
 				SoundPlay(rewardSound);
 			}
-			base.gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
 			break;
 		}
 		case "character":
@@ -1210,11 +1197,11 @@ public class GameControl : MonoBehaviour
 		if (rewardAmount > 50 && !eRating.IsRated() && unlockedThemes > 2 && coins >= 100)
 		{
 			eRating.Disable();
-			base.gameObject.BroadcastMessage("DoAction", "RateUs", SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", "RateUs", SendMessageOptions.DontRequireReceiver);
 		}
 		else
 		{
-			base.gameObject.BroadcastMessage("DoAction", "GameOver", SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", "GameOver", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -1228,8 +1215,8 @@ public class GameControl : MonoBehaviour
 
 	public void FeatureChoose()
 	{
-		this.upsellID = RandomLockedID();
-		base.gameObject.BroadcastMessage("UpdateUpsellIcon", SendMessageOptions.DontRequireReceiver);
+		upsellID = RandomLockedID();
+		gameObject.BroadcastMessage("UpdateUpsellIcon", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void FeatureChooseOLD()
@@ -1248,7 +1235,7 @@ public class GameControl : MonoBehaviour
 		{
 			text2 = "SmashFreeActive";
 		}
-		this.upsellID = RandomLockedID();
+		upsellID = RandomLockedID();
 		if (text2 == string.Empty)
 		{
 			if (ePromo.fresh)
@@ -1290,7 +1277,7 @@ public class GameControl : MonoBehaviour
 				{
 					list.Add("SmashTime");
 				}
-				if (this.upsellID != 0)
+				if (upsellID != 0)
 				{
 					list.Add("UpsellActive");
 					list.Add("UpsellActive");
@@ -1301,7 +1288,7 @@ public class GameControl : MonoBehaviour
 		feature = text2;
 		if (feature == "UpsellActive")
 		{
-			base.gameObject.BroadcastMessage("UpdateUpsellIcon", SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("UpdateUpsellIcon", SendMessageOptions.DontRequireReceiver);
 		}
 		if (feature == "InviteRewardActive")
 		{
@@ -1311,7 +1298,7 @@ public class GameControl : MonoBehaviour
 
 	public void UpdateCharacterRewardIcon()
 	{
-		base.gameObject.BroadcastMessage("UpdateFriendRewardIcon", "Monkey", SendMessageOptions.DontRequireReceiver);
+		gameObject.BroadcastMessage("UpdateFriendRewardIcon", "Monkey", SendMessageOptions.DontRequireReceiver);
 	}
 
 	private int RandomLockedID()
@@ -1340,7 +1327,7 @@ public class GameControl : MonoBehaviour
 	public void ShowUpsell()
 	{
 		showUpsell = true;
-		base.gameObject.BroadcastMessage("DoAction", "Inventory", SendMessageOptions.DontRequireReceiver);
+		gameObject.BroadcastMessage("DoAction", "Inventory", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void BuyUpsell()
@@ -1355,7 +1342,7 @@ public class GameControl : MonoBehaviour
 		{
 		case "InviteRewardActive":
 		case "InviteFriendsActive":
-			base.gameObject.BroadcastMessage("DoAction", "FriendInvite", SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", "FriendInvite", SendMessageOptions.DontRequireReceiver);
 			break;
 		case "UpsellActive":
 			ThemeBuy(upsellID, false);
@@ -1367,13 +1354,13 @@ public class GameControl : MonoBehaviour
 			StoreBuy("com.elvonia.Dive.CoinDoubler", false);
 			break;
 		case "InventoryActive":
-			base.gameObject.BroadcastMessage("DoAction", "Inventory", SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", "Inventory", SendMessageOptions.DontRequireReceiver);
 			break;
 		case "MoreGamesActive":
 			MoreGames();
 			break;
 		case "ShareActive":
-			base.gameObject.BroadcastMessage("DoAction", "Share", SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", "Share", SendMessageOptions.DontRequireReceiver);
 			break;
 		case "LeaderboardActive":
 			eSocial.ShowUI();
@@ -1386,12 +1373,12 @@ public class GameControl : MonoBehaviour
 			break;
 		case "SmashBuyActive":
 			reward = "character";
-			base.gameObject.BroadcastMessage("DoAction", "Unlock", SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", "Unlock", SendMessageOptions.DontRequireReceiver);
 			break;
 		case "SmashFreeActive":
 			reward = "freebie";
 			eBonusTimer.Reset();
-			base.gameObject.BroadcastMessage("DoAction", "UnlockCoins", SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", "UnlockCoins", SendMessageOptions.DontRequireReceiver);
 			break;
 		}
 	}
@@ -1399,14 +1386,14 @@ public class GameControl : MonoBehaviour
 	public void GoFishing()
 	{
 		reward = "character";
-		base.gameObject.BroadcastMessage("DoAction", "Unlock", SendMessageOptions.DontRequireReceiver);
+		gameObject.BroadcastMessage("DoAction", "Unlock", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void OpenChest()
 	{
 		reward = "freebie";
 		eBonusTimer.Reset();
-		base.gameObject.BroadcastMessage("DoAction", "UnlockCoins", SendMessageOptions.DontRequireReceiver);
+		gameObject.BroadcastMessage("DoAction", "UnlockCoins", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void CheatFreebieIncr(int howMuch)
@@ -1451,10 +1438,10 @@ public class GameControl : MonoBehaviour
 		switch (text)
 		{
 		case "doubler_desc":
-			result = string.Format(eTranslate.Translate("doubler_desc"), this.videoDoublerMinutes);
+			result = string.Format(eTranslate.Translate("doubler_desc"), videoDoublerMinutes);
 			return result;
 		case "timed_unlock":
-			result = string.Format(eTranslate.Translate("timed_unlock"), this.videoDoublerMinutes);
+			result = string.Format(eTranslate.Translate("timed_unlock"), videoDoublerMinutes);
 			return result;
 		case "streak":
 		{
@@ -1522,7 +1509,7 @@ public class GameControl : MonoBehaviour
 			result = string.Empty + clams;
 			return result;
 		case "collectmessage":
-			result = this.collectMessage;
+			result = collectMessage;
 			return result;
 		case "eggs":
 		case "boots":
@@ -1544,10 +1531,10 @@ public class GameControl : MonoBehaviour
 			Debug.Log("LoggedIN: " + result);
 			return result;
 		case "friend_desc1":
-			result = string.Format(eTranslate.Translate("friend_desc1"), this.friendBonus);
+			result = string.Format(eTranslate.Translate("friend_desc1"), friendBonus);
 			return result;
 		case "invite_desc1":
-			result = string.Format(eTranslate.Translate("invite_desc1"), this.friendBonus);
+			result = string.Format(eTranslate.Translate("invite_desc1"), friendBonus);
 			return result;
 		case "replay_available":
 			result = string.Empty + ((!eReplay.Available()) ? "off" : "on");
@@ -1656,7 +1643,7 @@ public class GameControl : MonoBehaviour
 			result = string.Empty + score;
 			return result;
 		case "coins":
-			result = string.Empty + this.coins;
+			result = string.Empty + coins;
 			return result;
 		case "scoreFinal":
 			result = eTranslate.Translate("score") + ": " + score + "\n" + eTranslate.Translate("best") + ": " + bestScore;
@@ -1687,12 +1674,7 @@ public class GameControl : MonoBehaviour
 			result = "off";
 			return result;
 		case "theme_count":
-			result = string.Concat(new object[]
-			{
-				unlockedThemes,
-				"/",
-				themes.Length
-			});
+			result = unlockedThemes + "/" + themes.Length;
 			return result;
 		}
 		result = eTranslate.Translate(whichVar);
@@ -1701,43 +1683,43 @@ public class GameControl : MonoBehaviour
 
 	public void TutorialDash(bool dashIt)
 	{
-		bool dashing = this.dashing;
-		if (!dashIt || (!(state == "demo") && !(state == "tutorial")))
+		bool wasDashing = dashing;
+		if (!dashIt || (state != "demo" && state != "tutorial"))
 		{
-			this.dashing = false;
-			this.scrollVector = this.baseScrollVector;
-			this.accelerator = 1f;
+			dashing = false;
+			scrollVector = baseScrollVector;
+			accelerator = 1f;
 		}
 		else
 		{
-			this.dashing = true;
-			this.scrollVector = this.baseScrollVector * 2f * this.accelerator;
-			this.accelerator = 1.1f;
+			dashing = true;
+			scrollVector = baseScrollVector * 2f * accelerator;
+			accelerator = 1.1f;
 		}
 		if (state == "tutorial")
 		{
-			if (this.dashing)
+			if (dashing)
 			{
-				this.tutorialHint = eTranslate.Translate("tute_hint1");
+				tutorialHint = eTranslate.Translate("tute_hint1");
 				if (Input.GetMouseButton(0))
 				{
-					this.timeMultiplier = this.startTimeMultiplier;
+					timeMultiplier = startTimeMultiplier;
 				}
 				else
 				{
-					this.timeMultiplier = 0f;
+					timeMultiplier = 0f;
 				}
 			}
 			else
 			{
-				this.tutorialHint = eTranslate.Translate("tute_hint2");
+				tutorialHint = eTranslate.Translate("tute_hint2");
 				if (!Input.GetMouseButton(0))
 				{
-					this.timeMultiplier = this.startTimeMultiplier;
+					timeMultiplier = startTimeMultiplier;
 				}
 				else
 				{
-					this.timeMultiplier = 0f;
+					timeMultiplier = 0f;
 				}
 			}
 			if (updateUIListener != null)
@@ -1746,7 +1728,7 @@ public class GameControl : MonoBehaviour
 			}
 		}
 		keyDownBonus = 1;
-		if (dashing != this.dashing)
+		if (wasDashing != dashing)
 		{
 			DashingChanged();
 		}
@@ -1754,7 +1736,7 @@ public class GameControl : MonoBehaviour
 
 	private void Update()
 	{
-		bool dashing = this.dashing;
+		bool wasDashing = dashing;
 		if (state == "preloading" || state == "title")
 		{
 			return;
@@ -1763,24 +1745,24 @@ public class GameControl : MonoBehaviour
 		{
 			if (Input.GetMouseButton(0) && state == "playing")
 			{
-				this.dashing = true;
-				this.scrollVector = this.baseScrollVector * 2f * this.accelerator;
-				this.accelerator = Mathf.Clamp(this.accelerator + Time.deltaTime, 1f, 2.5f);
+				dashing = true;
+				scrollVector = baseScrollVector * 2f * accelerator;
+				accelerator = Mathf.Clamp(accelerator + Time.deltaTime, 1f, 2.5f);
 			}
 			else
 			{
-				this.dashing = false;
-				this.scrollVector = this.baseScrollVector;
-				if (this.mode == "easy")
+				dashing = false;
+				scrollVector = baseScrollVector;
+				if (mode == "easy")
 				{
-					this.scrollVector = new Vector3(this.scrollVector.x, 0f, this.scrollVector.z);
+					scrollVector = new Vector3(scrollVector.x, 0f, scrollVector.z);
 				}
-				this.accelerator = 1f;
-				this.keyDownBonus = 1;
+				accelerator = 1f;
+				keyDownBonus = 1;
 			}
 		}
-		this.lastDropY += this.scrollVector.y * Time.deltaTime * this.timeMultiplier;
-		if (Mathf.Abs(this.lastDropY) >= this.spacing)
+		lastDropY += scrollVector.y * Time.deltaTime * timeMultiplier;
+		if (Mathf.Abs(lastDropY) >= spacing)
 		{
 			AddObstacle();
 			if (score >= nextCoinScore)
@@ -1793,10 +1775,10 @@ public class GameControl : MonoBehaviour
 				{
 					ShowCoin(string.Empty);
 				}
-				this.nextCoinScore = Mathf.FloorToInt((score + 2) / 10f) * 10 + 8;
+				nextCoinScore = Mathf.FloorToInt((score + 2) / 10f) * 10 + 8;
 			}
 		}
-		if (dashing != this.dashing)
+		if (wasDashing != dashing)
 		{
 			DashingChanged();
 		}
@@ -1821,15 +1803,15 @@ public class GameControl : MonoBehaviour
 		CancelInvoke("StartDemo");
 		eAnalytics.GameStart();
 		CheckCoinDoubler();
-		this.timeMultiplier = this.startTimeMultiplier;
-		this.lastDropY = 0f;
-		this.keyDownBonusHistory = new List<int>();
-		this.themeBest = false;
+		timeMultiplier = startTimeMultiplier;
+		lastDropY = 0f;
+		keyDownBonusHistory = new List<int>();
+		themeBest = false;
 		startCoins = coins;
 		specialReady = true;
 		if (Application.isEditor)
 		{
-			friendScores = new Dictionary<string, int>(this.allFriendScores);
+			friendScores = new Dictionary<string, int>(allFriendScores);
 		}
 		ResetObstacles();
 		if (startSounds.Length > 0)
@@ -1841,21 +1823,21 @@ public class GameControl : MonoBehaviour
 		{
 			Invoke("RandomSound", 5f + Random.Range(0, 5));
 		}
-		if (this.tutorial && this.state != "tutorial")
+		if (tutorial && state != "tutorial")
 		{
-			this.gameMenu = "TutorialQuestion";
-			this.state = "tutorial";
+			gameMenu = "TutorialQuestion";
+			state = "tutorial";
 		}
-		else if (this.tutorial)
+		else if (tutorial)
 		{
-			this.gameMenu = "Tutorial";
-			this.state = "tutorial";
+			gameMenu = "Tutorial";
+			state = "tutorial";
 			AddObstacle();
 		}
 		else
 		{
-			this.gameMenu = "Main";
-			this.state = "playing";
+			gameMenu = "Main";
+			state = "playing";
 			AddObstacle();
 		}
 		Invoke("ShowGameMenu", 1f);
@@ -1871,7 +1853,7 @@ public class GameControl : MonoBehaviour
 
 	private void ShowGameMenu()
 	{
-		base.gameObject.BroadcastMessage("DoAction", gameMenu, SendMessageOptions.DontRequireReceiver);
+		gameObject.BroadcastMessage("DoAction", gameMenu, SendMessageOptions.DontRequireReceiver);
 	}
 
 	private void RandomSound()
@@ -1905,18 +1887,18 @@ public class GameControl : MonoBehaviour
 			return;
 		}
 		title = newTitle;
-		base.gameObject.BroadcastMessage("UpdateUI", SendMessageOptions.DontRequireReceiver);
+		gameObject.BroadcastMessage("UpdateUI", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void RefreshUI()
 	{
-		base.gameObject.BroadcastMessage("UpdateUI", SendMessageOptions.DontRequireReceiver);
+		gameObject.BroadcastMessage("UpdateUI", SendMessageOptions.DontRequireReceiver);
 	}
 
 	private void AnotherMinutePlayed()
 	{
 		eTracker.IncrInt("minutes_played", 1, true);
-		eQuests.IncrementEvent("EVENT_ID_MINUTE_PLAYED", 1u);
+		eQuests.IncrementEvent("EVENT_ID_MINUTE_PLAYED", 1);
 	}
 
 	private void UpdateThemeCount()
@@ -1932,9 +1914,9 @@ public class GameControl : MonoBehaviour
 			}
 		}
 		eTracker.SetInt("characters_unlocked", unlockedThemes, true);
-		eSocial.ReportProgress("ACHIEVEMENT_ID_CHARACTERS_10", Mathf.Clamp((float)(eTracker.GetInt("characters_unlocked", 0) * 100) / 10f, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_ID_CHARACTERS_20", Mathf.Clamp((float)(eTracker.GetInt("characters_unlocked", 0) * 100) / 20f, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_ID_CHARACTERS_30", Mathf.Clamp((float)(eTracker.GetInt("characters_unlocked", 0) * 100) / 30f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_CHARACTERS_10", Mathf.Clamp(eTracker.GetInt("characters_unlocked", 0) * 100 / 10f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_CHARACTERS_20", Mathf.Clamp(eTracker.GetInt("characters_unlocked", 0) * 100 / 20f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_CHARACTERS_30", Mathf.Clamp(eTracker.GetInt("characters_unlocked", 0) * 100 / 30f, 0f, 100f));
 	}
 
 	private void CalculateAggregateScore()
@@ -1955,50 +1937,50 @@ public class GameControl : MonoBehaviour
 			return;
 		}
 		state = "gameover";
-		this.scoreThemeID = themeID;
+		scoreThemeID = themeID;
 		eAnalytics.GameOver();
 		CheckCoinDoubler();
 		MusicStop();
 		if (score < 1)
 		{
-			this.lowScoreCounter++;
-			if (this.lowScoreCounter > 5)
+			lowScoreCounter++;
+			if (lowScoreCounter > 5)
 			{
-				this.tutorial = true;
+				tutorial = true;
 			}
 		}
 		else
 		{
-			this.lowScoreCounter = 0;
+			lowScoreCounter = 0;
 		}
 		eTracker.IncrInt("games_played", 1, false);
 		eTracker.IncrInt("points_scored", score, false);
-		eTracker.IncrInt("coins_collected", coins - this.startCoins, false);
+		eTracker.IncrInt("coins_collected", coins - startCoins, false);
 		int @int = PlayerPrefs.GetInt("bestScore_" + themes[themeID].id);
 		if (score > @int)
 		{
 			PlayerPrefs.SetInt("bestScore_" + themes[themeID].id, score);
-			this.themeBest = true;
+			themeBest = true;
 		}
-		if (score >= this.bestScore)
+		if (score >= bestScore)
 		{
-			this.bestScore = score;
-			PlayerPrefs.SetInt("bestScore", this.bestScore);
+			bestScore = score;
+			PlayerPrefs.SetInt("bestScore", bestScore);
 		}
 		CalculateAggregateScore();
-		eSocial.ReportProgress("ACHIEVEMENT_ID_SCORE_100", Mathf.Clamp((float)(score * 100) / 100f, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_ID_SCORE_200", Mathf.Clamp((float)(score * 100) / 200f, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_ID_SCORE_500", Mathf.Clamp((float)(score * 100) / 500f, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_ID_GAMES_100", Mathf.Clamp((float)(eTracker.GetInt("games_played", 0) * 100) / 100f, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_ID_GAMES_500", Mathf.Clamp((float)(eTracker.GetInt("games_played", 0) * 100) / 500f, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_ID_GAMES_1000", Mathf.Clamp((float)(eTracker.GetInt("games_played", 0) * 100) / 1000f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_SCORE_100", Mathf.Clamp(score * 100 / 100f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_SCORE_200", Mathf.Clamp(score * 100 / 200f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_SCORE_500", Mathf.Clamp(score * 100 / 500f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_GAMES_100", Mathf.Clamp(eTracker.GetInt("games_played", 0) * 100 / 100f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_GAMES_500", Mathf.Clamp(eTracker.GetInt("games_played", 0) * 100 / 500f, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_ID_GAMES_1000", Mathf.Clamp(eTracker.GetInt("games_played", 0) * 100 / 1000f, 0f, 100f));
 		eSocial.ReportScore(score, "LEADERBOARD_ID_SCORE");
 		eSocial.ReportScore(aggregateScore, "LEADERBOARD_ID_AGGREGATE_SCORE");
 		uint num = 1u;
 		eQuests.IncrementEvent("EVENT_ID_GAME_PLAYED", num);
 		num = (uint)score;
 		eQuests.IncrementEvent("EVENT_ID_POINTS_SCORED", num);
-		num = (uint)(coins - this.startCoins);
+		num = (uint)(coins - startCoins);
 		eQuests.IncrementEvent("EVENT_ID_COINS_COLLECTED", num);
 		RefreshUI();
 		Invoke("GameOverMenu", 2f);
@@ -2011,10 +1993,7 @@ public class GameControl : MonoBehaviour
 
 	private void QuestClaimed(string rewardData)
 	{
-		string[] array = rewardData.Split(new char[]
-		{
-			':'
-		});
+		string[] array = rewardData.Split(':');
 		if (array.Length == 2)
 		{
 			if (array[0] == "clams")
@@ -2076,12 +2055,12 @@ public class GameControl : MonoBehaviour
 				else
 				{
 					ThemeUnlock(num, false);
-					base.gameObject.BroadcastMessage("DoAction", "GameOver", SendMessageOptions.DontRequireReceiver);
+					gameObject.BroadcastMessage("DoAction", "GameOver", SendMessageOptions.DontRequireReceiver);
 				}
 			}
 			else
 			{
-				base.gameObject.BroadcastMessage("DoAction", "GameOver", SendMessageOptions.DontRequireReceiver);
+				gameObject.BroadcastMessage("DoAction", "GameOver", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		if (adsOn)
@@ -2092,8 +2071,8 @@ public class GameControl : MonoBehaviour
 
 	public void SoundPlay(AudioClip clip)
 	{
-		base.GetComponent<UnityEngine.AudioSource>().pitch = 1f;
-		base.GetComponent<UnityEngine.AudioSource>().PlayOneShot(clip);
+		GetComponent<AudioSource>().pitch = 1f;
+		GetComponent<AudioSource>().PlayOneShot(clip);
 	}
 
 	public void MusicPlay(AudioClip clip)
@@ -2147,8 +2126,8 @@ public class GameControl : MonoBehaviour
 		{
 			SoundPlay(rewardSound);
 		}
-		base.gameObject.BroadcastMessage("DoAction", "RewardCoins", SendMessageOptions.DontRequireReceiver);
-		Debug.Log("GAMECONTROL: Reward - " + this.rewardAmount);
+		gameObject.BroadcastMessage("DoAction", "RewardCoins", SendMessageOptions.DontRequireReceiver);
+		Debug.Log("GAMECONTROL: Reward - " + rewardAmount);
 	}
 
 	public void VideoShow(string rewardType = "videoCoins")
@@ -2163,7 +2142,7 @@ public class GameControl : MonoBehaviour
 		{
 			return string.Empty;
 		}
-		int num = Mathf.FloorToInt((float)seconds / 60f);
+		int num = Mathf.FloorToInt(seconds / 60f);
 		int num2 = seconds - num * 60;
 		return string.Format("{0:00}:{1:00}", num, num2);
 	}
