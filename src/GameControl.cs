@@ -181,72 +181,68 @@ public class GameControl : MonoBehaviour
 	private void GetSpecialCount()
 	{
 		specialCount = new Dictionary<string, int>();
-		Transform[] array = specials;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Transform special in specials)
 		{
-			Transform transform = array[i];
-			specialCount[transform.name] = PlayerPrefs.GetInt("special" + transform.name);
+			specialCount[special.name] = PlayerPrefs.GetInt("special" + special.name);
 		}
 	}
 
 	private void SetSpecialCount()
 	{
-		Transform[] array = specials;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Transform special in specials)
 		{
-			Transform transform = array[i];
-			PlayerPrefs.SetInt("special" + transform.name, specialCount[transform.name]);
+			PlayerPrefs.SetInt("special" + special.name, specialCount[special.name]);
 		}
 	}
 
 	private bool UnlockedSpecial()
 	{
-		string text = string.Empty;
-		foreach (KeyValuePair<string, int> current in specialCount)
+		string collected = string.Empty;
+		foreach (KeyValuePair<string, int> special in specialCount)
 		{
-			if (current.Value >= specialsRequired)
+			if (special.Value >= specialsRequired)
 			{
-				text = current.Key;
+				collected = special.Key;
 				break;
 			}
 		}
-		if (text == string.Empty)
+		if (collected == string.Empty)
 		{
 			return false;
 		}
-		string text2 = string.Empty;
-		if (text == "eggs")
+		string themeName = string.Empty;
+		if (collected == "eggs")
 		{
-			text2 = "Bunny";
+			themeName = "Bunny";
 		}
-		if (text2 == string.Empty)
-		{
-			return false;
-		}
-		int num = ThemeGetOrder(text2);
-		if (num == 0)
+		if (themeName == string.Empty)
 		{
 			return false;
 		}
-		specialCount[text] = 0;
+		int specialThemeID = ThemeGetOrder(themeName);
+		if (specialThemeID == 0)
+		{
+			return false;
+		}
+		specialCount[collected] = 0;
 		SetSpecialCount();
-		int @int = PlayerPrefs.GetInt("theme_" + themes[num].id);
-		bool flag = false;
-		if (@int % 5 == 0)
+		int unlockCount = PlayerPrefs.GetInt("theme_" + themes[specialThemeID].id);
+		bool showMenu = false;
+		if (unlockCount % 5 == 0)
 		{
-			flag = true;
+			showMenu = true;
 		}
-		@int++;
-		if (@int > 1 && @int % 5 == 0)
+		unlockCount++;
+		if (unlockCount > 1 && unlockCount % 5 == 0)
 		{
-			flag = true;
+			showMenu = true;
 		}
-		if (flag)
+		if (showMenu)
 		{
-			ThemeUnlock(num, true);
+			ThemeUnlock(specialThemeID, true);
 			return true;
 		}
-		ThemeUnlock(num, false);
+		ThemeUnlock(specialThemeID, false);
 		return false;
 	}
 
@@ -313,28 +309,28 @@ public class GameControl : MonoBehaviour
 		eAds.Initialize();
 		eAds.onVideoSuccess += onVideoSuccess;
 		eAds.onVideoFailed += onVideoFailed;
-		List<string> list = new List<string>();
-		List<bool> list2 = new List<bool>();
-		list.Add("com.elvonia.dive.coins1");
-		list2.Add(true);
-		list.Add("com.elvonia.dive.coins2");
-		list2.Add(true);
-		list.Add("com.elvonia.dive.coins3");
-		list2.Add(true);
-		list.Add("com.elvonia.dive.clams1");
-		list2.Add(true);
-		list.Add("com.elvonia.dive.clams2");
-		list2.Add(true);
-		list.Add("com.elvonia.dive.clams3");
-		list2.Add(true);
-		list.Add("com.elvonia.Dive.CoinDoubler");
-		list2.Add(false);
+		List<string> productIDs = new List<string>();
+		List<bool> consumable = new List<bool>();
+		productIDs.Add("com.elvonia.dive.coins1");
+		consumable.Add(true);
+		productIDs.Add("com.elvonia.dive.coins2");
+		consumable.Add(true);
+		productIDs.Add("com.elvonia.dive.coins3");
+		consumable.Add(true);
+		productIDs.Add("com.elvonia.dive.clams1");
+		consumable.Add(true);
+		productIDs.Add("com.elvonia.dive.clams2");
+		consumable.Add(true);
+		productIDs.Add("com.elvonia.dive.clams3");
+		consumable.Add(true);
+		productIDs.Add("com.elvonia.Dive.CoinDoubler");
+		consumable.Add(false);
 		for (int i = 0; i < themes.Length; i++)
 		{
-			list.Add("com.elvonia.Dive." + themes[i].storeKitID);
-			list2.Add(false);
+			productIDs.Add("com.elvonia.Dive." + themes[i].storeKitID);
+			consumable.Add(false);
 		}
-		eIAP.Initialize(list.ToArray(), list2.ToArray());
+		eIAP.Initialize(productIDs.ToArray(), consumable.ToArray());
 		eIAP.onStoreSuccess += onStoreSuccess;
 		eIAP.onStoreFailed += onStoreFailed;
 		eIAP.onStoreRestore += onStoreRestore;
@@ -349,9 +345,9 @@ public class GameControl : MonoBehaviour
 	{
 		Debug.Log("GAMECONTROL: eIAP purchase success: " + buyStoreID);
 		eAnalytics.ItemAcquiredPurchased(buyStoreID);
-		string[] array = buyStoreID.Split('.');
-		string text = array[array.Length - 1];
-		switch (text)
+		string[] idParts = buyStoreID.Split('.');
+		string productName = idParts[idParts.Length - 1];
+		switch (productName)
 		{
 		case "coindoubler":
 			coinDoubler = true;
@@ -380,8 +376,8 @@ public class GameControl : MonoBehaviour
 			break;
 		default:
 		{
-			int num = ThemeGetStoreOrder(text);
-			ThemeUnlock(num, true);
+			int boughtThemeID = ThemeGetStoreOrder(productName);
+			ThemeUnlock(boughtThemeID, true);
 			if (adsOn)
 			{
 				AddCoin(500);
@@ -408,9 +404,9 @@ public class GameControl : MonoBehaviour
 		{
 			Debug.Log("GAMECONTROL: eIAP restore: " + restoreID);
 		}
-		string[] array = restoreID.Split('.');
-		string text = array[array.Length - 1];
-		switch (text)
+		string[] idParts = restoreID.Split('.');
+		string productName = idParts[idParts.Length - 1];
+		switch (productName)
 		{
 		case "coindoubler":
 			if (!coinDoublerUnlocked)
@@ -427,10 +423,10 @@ public class GameControl : MonoBehaviour
 			break;
 		default:
 		{
-			int num = ThemeGetStoreOrder(text);
-			if (themes[num].status == "locked")
+			int restoredThemeID = ThemeGetStoreOrder(productName);
+			if (themes[restoredThemeID].status == "locked")
 			{
-				ThemeUnlock(num, false);
+				ThemeUnlock(restoredThemeID, false);
 				restoreMessage = eTranslate.Translate("restored");
 			}
 			break;
@@ -539,27 +535,27 @@ public class GameControl : MonoBehaviour
 
 	private void ThemeUnlockRandom()
 	{
-		int num = 1;
-		if (themes[num].status != "locked")
+		int newThemeID = 1;
+		if (themes[newThemeID].status != "locked")
 		{
 			int min = 2;
-			int @int = PlayerPrefs.GetInt("freebieCount");
-			if (@int > 2)
+			int freebieCount = PlayerPrefs.GetInt("freebieCount");
+			if (freebieCount > 2)
 			{
 				min = 0;
 			}
-			num = Random.Range(min, maxRandom);
+			newThemeID = Random.Range(min, maxRandom);
 		}
-		ThemeUnlock(num, true);
-		eAnalytics.ItemAcquiredEarned(themes[num].id);
+		ThemeUnlock(newThemeID, true);
+		eAnalytics.ItemAcquiredEarned(themes[newThemeID].id);
 	}
 
 	private void ThemeUnlock(int newThemeID, bool showMenu)
 	{
 		themes[newThemeID].status = "unlocked";
-		int num = PlayerPrefs.GetInt("theme_" + themes[newThemeID].id);
-		num++;
-		if (num == 1)
+		int unlockCount = PlayerPrefs.GetInt("theme_" + themes[newThemeID].id);
+		unlockCount++;
+		if (unlockCount == 1)
 		{
 			eQuests.IncrementEvent("EVENT_ID_CHARACTER_UNLOCKED", 1);
 		}
@@ -567,7 +563,7 @@ public class GameControl : MonoBehaviour
 		{
 			AddClam(1);
 		}
-		PlayerPrefs.SetInt("theme_" + themes[newThemeID].id, num);
+		PlayerPrefs.SetInt("theme_" + themes[newThemeID].id, unlockCount);
 		if (showMenu)
 		{
 			ThemeSwitch(newThemeID, false);
@@ -575,7 +571,7 @@ public class GameControl : MonoBehaviour
 			rewardTheme = themes[newThemeID].id;
 			gameObject.BroadcastMessage("DoAction", "Inventory", SendMessageOptions.DontRequireReceiver);
 			gameObject.BroadcastMessage("UpdateBuyButton", SendMessageOptions.DontRequireReceiver);
-			if (num == 1)
+			if (unlockCount == 1)
 			{
 				if (rewardSound)
 				{
@@ -613,14 +609,14 @@ public class GameControl : MonoBehaviour
 
 	private void ThemeLoad()
 	{
-		string @string = PlayerPrefs.GetString("themeID", themes[0].id);
-		themeID = ThemeGetOrder(@string);
+		string savedThemeID = PlayerPrefs.GetString("themeID", themes[0].id);
+		themeID = ThemeGetOrder(savedThemeID);
 		unlockedThemes = 0;
-		string text = string.Empty;
+		string storeKitIDs = string.Empty;
 		for (int i = 0; i < themes.Length; i++)
 		{
-			int num = PlayerPrefs.GetInt("theme_" + themes[i].id);
-			if (num == 0)
+			int unlockCount = PlayerPrefs.GetInt("theme_" + themes[i].id);
+			if (unlockCount == 0)
 			{
 				themes[i].status = PlayerPrefs.GetString("theme_" + themes[i].id, "locked");
 			}
@@ -636,63 +632,56 @@ public class GameControl : MonoBehaviour
 			if (i == 0)
 			{
 				themes[i].status = "unlocked";
-				if (num == 0)
+				if (unlockCount == 0)
 				{
 					unlockedThemes++;
 					PlayerPrefs.SetInt("theme_" + themes[i].id, 1);
 				}
 			}
-			text = text + "\n" + themes[i].storeKitID;
+			storeKitIDs = storeKitIDs + "\n" + themes[i].storeKitID;
 		}
 	}
 
 	public int ThemeGetOrder(string themeName)
 	{
-		int num = 0;
-		Theme[] array = themes;
-		for (int i = 0; i < array.Length; i++)
+		int order = 0;
+		foreach (Theme theme in themes)
 		{
-			Theme theme = array[i];
 			if (themeName.ToLower() == theme.id.ToLower())
 			{
 				break;
 			}
-			num++;
+			order++;
 		}
-		return num;
+		return order;
 	}
 
 	private int ThemeGetStoreOrder(string storeID)
 	{
-		int num = 0;
+		int order = 0;
 		storeID = storeID.ToLower();
-		string[] array = storeID.Split('.');
-		if (array.Length > 1)
+		string[] idParts = storeID.Split('.');
+		if (idParts.Length > 1)
 		{
-			storeID = array[array.Length - 1];
+			storeID = idParts[idParts.Length - 1];
 		}
-		Theme[] array2 = themes;
-		for (int i = 0; i < array2.Length; i++)
+		foreach (Theme theme in themes)
 		{
-			Theme theme = array2[i];
-			string text = theme.storeKitID.ToLower();
-			if (storeID == text)
+			if (storeID == theme.storeKitID.ToLower())
 			{
 				break;
 			}
-			num++;
+			order++;
 		}
-		Debug.Log("StoreID: " + storeID + " , themeID: " + num);
-		return num;
+		Debug.Log("StoreID: " + storeID + " , themeID: " + order);
+		return order;
 	}
 
 	public Theme ThemeGetTheme(string themeName)
 	{
 		Theme result = null;
-		Theme[] array = themes;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Theme theme in themes)
 		{
-			Theme theme = array[i];
 			if (themeName == theme.id)
 			{
 				result = theme;
@@ -716,11 +705,11 @@ public class GameControl : MonoBehaviour
 	{
 		Theme theme = themes[themeID];
 		playerPrefab = theme.player;
-		Transform transform = (Transform)Instantiate(playerPrefab, Vector3.zero, Quaternion.identity);
-		transform.position = Vector3.zero;
+		Transform spawned = (Transform)Instantiate(playerPrefab, Vector3.zero, Quaternion.identity);
+		spawned.position = Vector3.zero;
 		backgroundPrefab = theme.background;
-		transform = (Transform)Instantiate(backgroundPrefab, Vector3.zero, Quaternion.identity);
-		transform.position = Vector3.zero;
+		spawned = (Transform)Instantiate(backgroundPrefab, Vector3.zero, Quaternion.identity);
+		spawned.position = Vector3.zero;
 		if (Random.Range(0, 2) == 1)
 		{
 			obstaclePrefab = theme.obstacle;
@@ -749,8 +738,8 @@ public class GameControl : MonoBehaviour
 		{
 			return;
 		}
-		float num = Mathf.Clamp(0.5f / (obstacleCount + 1), 0.001f, 0.01f);
-		timeMultiplier += num;
+		float increment = Mathf.Clamp(0.5f / (obstacleCount + 1), 0.001f, 0.01f);
+		timeMultiplier += increment;
 	}
 
 	private void InitGame()
@@ -771,39 +760,39 @@ public class GameControl : MonoBehaviour
 		coinGOs = new GameObject[poolSize];
 		for (int i = 0; i < coinGOs.Length; i++)
 		{
-			Transform transform = (Transform)Instantiate(coinPrefab, new Vector3(0f, 8f, 0f), Quaternion.identity);
-			if (transform)
+			Transform coin = (Transform)Instantiate(coinPrefab, new Vector3(0f, 8f, 0f), Quaternion.identity);
+			if (coin)
 			{
-				transform.name = "Coin" + i;
-				coinGOs[i] = transform.gameObject;
+				coin.name = "Coin" + i;
+				coinGOs[i] = coin.gameObject;
 			}
 		}
 		specialGOs = new GameObject[specials.Length];
 		for (int j = 0; j < specialGOs.Length; j++)
 		{
-			Transform transform2 = (Transform)Instantiate(specials[j], new Vector3(0f, 8f, 0f), Quaternion.identity);
-			if (transform2)
+			Transform special = (Transform)Instantiate(specials[j], new Vector3(0f, 8f, 0f), Quaternion.identity);
+			if (special)
 			{
-				transform2.name = specials[j].name;
-				specialGOs[j] = transform2.gameObject;
+				special.name = specials[j].name;
+				specialGOs[j] = special.gameObject;
 			}
 		}
 		obstacles = new GameObject[poolSize * 2];
 		for (int k = 0; k < obstacles.Length; k++)
 		{
-			Transform obstacleTransform;
+			Transform obstacle;
 			if (k < poolSize)
 			{
-				obstacleTransform = (Transform)Instantiate(obstaclePrefab, new Vector3(0f, 10f, 0f), Quaternion.identity);
+				obstacle = (Transform)Instantiate(obstaclePrefab, new Vector3(0f, 10f, 0f), Quaternion.identity);
 			}
 			else
 			{
-				obstacleTransform = (Transform)Instantiate(obstacle2Prefab, new Vector3(0f, 10f, 0f), Quaternion.identity);
+				obstacle = (Transform)Instantiate(obstacle2Prefab, new Vector3(0f, 10f, 0f), Quaternion.identity);
 			}
-			if (obstacleTransform)
+			if (obstacle)
 			{
-				obstacleTransform.name = "OBJ" + k;
-				obstacles[k] = obstacleTransform.gameObject;
+				obstacle.name = "OBJ" + k;
+				obstacles[k] = obstacle.gameObject;
 			}
 		}
 		Invoke("HideAndReady", 0.1f);
@@ -862,8 +851,8 @@ public class GameControl : MonoBehaviour
 		if (scoreSound && howMuch * keyDownBonus > 2)
 		{
 			SoundPlay(scoreSound);
-			float num = Mathf.Clamp(1f + (keyDownBonus - 3) * 0.5f, 1f, 3f);
-			GetComponent<AudioSource>().pitch = num;
+			float pitch = Mathf.Clamp(1f + (keyDownBonus - 3) * 0.5f, 1f, 3f);
+			GetComponent<AudioSource>().pitch = pitch;
 		}
 		if (score >= 100 && !unlocked100)
 		{
@@ -886,19 +875,19 @@ public class GameControl : MonoBehaviour
 		{
 			return;
 		}
-		string text = string.Empty;
-		foreach (KeyValuePair<string, int> current in friendScores)
+		string friendName = string.Empty;
+		foreach (KeyValuePair<string, int> friendScore in friendScores)
 		{
-			if (current.Value <= score + 2)
+			if (friendScore.Value <= score + 2)
 			{
-				text = current.Key;
+				friendName = friendScore.Key;
 				break;
 			}
 		}
-		if (text != string.Empty)
+		if (friendName != string.Empty)
 		{
-			ShowCoin(text);
-			friendScores.Remove(text);
+			ShowCoin(friendName);
+			friendScores.Remove(friendName);
 		}
 	}
 
@@ -910,30 +899,27 @@ public class GameControl : MonoBehaviour
 	private void ShowCoin(string theName)
 	{
 		float x = Mathf.Sign(Random.Range(-1, 1)) * 3f;
-		bool flag = true;
-		int num = Random.Range(0, specialGOs.Length);
+		bool plainCoin = true;
+		int specialIndex = Random.Range(0, specialGOs.Length);
 		if (specialReady)
 		{
-			string name = specialGOs[num].name;
-			if (specialCount.ContainsKey(name) && score > 15)
+			string specialName = specialGOs[specialIndex].name;
+			if (specialCount.ContainsKey(specialName) && score > 15)
 			{
 				specialReady = false;
-				int num2 = specialCount[name];
-				if (Random.Range(0, Mathf.Clamp((num2 + 1) * 2, 3, 17)) == 0)
+				int specialCollected = specialCount[specialName];
+				if (Random.Range(0, Mathf.Clamp((specialCollected + 1) * 2, 3, 17)) == 0)
 				{
-					flag = false;
+					plainCoin = false;
 					CancelInvoke("SpecialReady");
 					Invoke("SpecialReady", 10f);
 				}
 			}
 		}
-		if (flag)
+		if (plainCoin)
 		{
 			CheckCoinDoubler();
-			int num3 = 0;
-			int num4 = poolSize;
-			int i = num3;
-			while (i < num4)
+			for (int i = 0; i < poolSize; i++)
 			{
 				if (!coinGOs[i].activeSelf)
 				{
@@ -942,20 +928,19 @@ public class GameControl : MonoBehaviour
 					coinGOs[i].SendMessage("Rename", theName, SendMessageOptions.DontRequireReceiver);
 					break;
 				}
-				i++;
 			}
 		}
-		else if (!specialGOs[num].activeSelf)
+		else if (!specialGOs[specialIndex].activeSelf)
 		{
-			specialGOs[num].SetActive(true);
-			specialGOs[num].SendMessage("Init", new Vector3(x, startY + spacing * 0.5f, -0.45f), SendMessageOptions.DontRequireReceiver);
+			specialGOs[specialIndex].SetActive(true);
+			specialGOs[specialIndex].SendMessage("Init", new Vector3(x, startY + spacing * 0.5f, -0.45f), SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
 	private void AddObstacle()
 	{
-		int num = Random.Range(-2, 2);
-		float num2 = 0f;
+		int posX = Random.Range(-2, 2);
+		float alignX = 0f;
 		if (tutorial)
 		{
 			tutorialCount++;
@@ -963,28 +948,28 @@ public class GameControl : MonoBehaviour
 			{
 				if (lastObj != null)
 				{
-					num2 = lastObj.transform.position.x;
+					alignX = lastObj.transform.position.x;
 				}
-				num = lastPosX;
+				posX = lastPosX;
 			}
-			lastPosX = num;
+			lastPosX = posX;
 		}
-		int num3 = 0;
-		int num4 = poolSize;
-		if (num < 0)
+		int poolStart = 0;
+		int poolEnd = poolSize;
+		if (posX < 0)
 		{
-			num3 = poolSize;
-			num4 = poolSize * 2;
+			poolStart = poolSize;
+			poolEnd = poolSize * 2;
 		}
-		for (int i = num3; i < num4; i++)
+		for (int i = poolStart; i < poolEnd; i++)
 		{
 			if (!obstacles[i].activeSelf)
 			{
 				obstacles[i].SetActive(true);
-				obstacles[i].SendMessage("Init", new Vector3(num, startY, -0.5f), SendMessageOptions.DontRequireReceiver);
-				if (num2 != 0f)
+				obstacles[i].SendMessage("Init", new Vector3(posX, startY, -0.5f), SendMessageOptions.DontRequireReceiver);
+				if (alignX != 0f)
 				{
-					obstacles[i].transform.position = new Vector3(num2, obstacles[i].transform.position.y, obstacles[i].transform.position.z);
+					obstacles[i].transform.position = new Vector3(alignX, obstacles[i].transform.position.y, obstacles[i].transform.position.z);
 				}
 				lastObj = obstacles[i];
 				break;
@@ -1064,7 +1049,7 @@ public class GameControl : MonoBehaviour
 
 	public void Reward()
 	{
-		string text = "RewardTheme";
+		string rewardMenu = "RewardTheme";
 		switch (reward)
 		{
 		case "coins":
@@ -1074,21 +1059,21 @@ public class GameControl : MonoBehaviour
 			}
 			AddCoin(rewardAmount);
 			eAnalytics.CurrencyAcquiredRewardedAd(rewardAmount, coins);
-			text = "RewardCoins";
+			rewardMenu = "RewardCoins";
 			if (rewardSound)
 			{
 				SoundPlay(rewardSound);
 			}
-			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", rewardMenu, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "clams":
 			AddClam(rewardAmount);
-			text = "RewardClams";
+			rewardMenu = "RewardClams";
 			if (clamSound)
 			{
 				SoundPlay(clamSound);
 			}
-			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", rewardMenu, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "freebieCharacter":
 			rewardAmount = Random.Range(10, 16) * 10;
@@ -1102,12 +1087,12 @@ public class GameControl : MonoBehaviour
 			}
 			AddCoin(rewardAmount);
 			eAnalytics.CurrencyAcquiredTimed(rewardAmount, coins);
-			text = "RewardCoins";
+			rewardMenu = "RewardCoins";
 			if (rewardSound)
 			{
 				SoundPlay(rewardSound);
 			}
-			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", rewardMenu, SendMessageOptions.DontRequireReceiver);
 			feature = string.Empty;
 			break;
 		case "theme":
@@ -1115,7 +1100,7 @@ public class GameControl : MonoBehaviour
 			{
 				SoundPlay(rewardSound);
 			}
-			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", rewardMenu, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "videoCoins":
 			rewardAmount = 20;
@@ -1125,22 +1110,22 @@ public class GameControl : MonoBehaviour
 			}
 			AddCoin(rewardAmount);
 			eAnalytics.CurrencyAcquiredRewardedAd(rewardAmount, coins);
-			text = "RewardCoins";
+			rewardMenu = "RewardCoins";
 			if (rewardSound)
 			{
 				SoundPlay(rewardSound);
 			}
-			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", rewardMenu, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "videoDoubler":
 			coinDoubler = true;
 			eTimer.StartTimer("coinDoubler", 60 * videoDoublerMinutes);
-			text = "RewardCoinDoubler";
+			rewardMenu = "RewardCoinDoubler";
 			if (rewardSound)
 			{
 				SoundPlay(rewardSound);
 			}
-			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", rewardMenu, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "quest":
 			if (coinDoubler)
@@ -1148,17 +1133,17 @@ public class GameControl : MonoBehaviour
 				rewardAmount *= 2;
 			}
 			AddCoin(rewardAmount);
-			text = "RewardCoins";
+			rewardMenu = "RewardCoins";
 			if (rewardSound)
 			{
 				SoundPlay(rewardSound);
 			}
-			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", rewardMenu, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "freebie":
 		{
-			int @int = PlayerPrefs.GetInt("freebieCount");
-			if (@int < 2)
+			int freebieCount = PlayerPrefs.GetInt("freebieCount");
+			if (freebieCount < 2)
 			{
 				rewardAmount = Random.Range(10, 13) * 10;
 			}
@@ -1170,19 +1155,19 @@ public class GameControl : MonoBehaviour
 					rewardAmount = Random.Range(10, 15) * 10;
 				}
 			}
-			PlayerPrefs.SetInt("freebieCount", @int + 1);
+			PlayerPrefs.SetInt("freebieCount", freebieCount + 1);
 			if (coinDoubler)
 			{
 				rewardAmount *= 2;
 			}
 			AddCoin(rewardAmount);
 			eAnalytics.CurrencyAcquiredTimed(rewardAmount, coins);
-			text = "RewardCoins";
+			rewardMenu = "RewardCoins";
 			if (rewardSound)
 			{
 				SoundPlay(rewardSound);
 			}
-			gameObject.BroadcastMessage("DoAction", text, SendMessageOptions.DontRequireReceiver);
+			gameObject.BroadcastMessage("DoAction", rewardMenu, SendMessageOptions.DontRequireReceiver);
 			break;
 		}
 		case "character":
@@ -1221,71 +1206,71 @@ public class GameControl : MonoBehaviour
 
 	public void FeatureChooseOLD()
 	{
-		string text = feature;
-		string text2 = string.Empty;
-		if (eAds.VideoIsReady() && text != "EarnStarsActive" && !eReplay.isPrimed && Random.Range(0, 3) == 0)
+		string lastFeature = feature;
+		string newFeature = string.Empty;
+		if (eAds.VideoIsReady() && lastFeature != "EarnStarsActive" && !eReplay.isPrimed && Random.Range(0, 3) == 0)
 		{
-			text2 = "EarnStarsActive";
+			newFeature = "EarnStarsActive";
 		}
-		if (coins >= 100 && text != "SmashBuyActive")
+		if (coins >= 100 && lastFeature != "SmashBuyActive")
 		{
-			text2 = "SmashBuyActive";
+			newFeature = "SmashBuyActive";
 		}
-		if (eBonusTimer.MinutesToGo() == "0:00" && text != "SmashFreeActive")
+		if (eBonusTimer.MinutesToGo() == "0:00" && lastFeature != "SmashFreeActive")
 		{
-			text2 = "SmashFreeActive";
+			newFeature = "SmashFreeActive";
 		}
 		upsellID = RandomLockedID();
-		if (text2 == string.Empty)
+		if (newFeature == string.Empty)
 		{
 			if (ePromo.fresh)
 			{
-				text2 = "PromoActive";
+				newFeature = "PromoActive";
 			}
 			else
 			{
-				List<string> list = new List<string>();
-				if (text != "MoreGamesActive")
+				List<string> choices = new List<string>();
+				if (lastFeature != "MoreGamesActive")
 				{
-					list.Add("MoreGamesActive");
+					choices.Add("MoreGamesActive");
 				}
-				if (text != "InventoryActive")
+				if (lastFeature != "InventoryActive")
 				{
-					list.Add("InventoryActive");
+					choices.Add("InventoryActive");
 				}
-				if (eSocial.LoggedIn() && text != "LeaderboardActive")
+				if (eSocial.LoggedIn() && lastFeature != "LeaderboardActive")
 				{
-					list.Add("LeaderboardActive");
+					choices.Add("LeaderboardActive");
 				}
-				if (!eRating.IsRated() && score > 20 && text != "RateUsActive")
+				if (!eRating.IsRated() && score > 20 && lastFeature != "RateUsActive")
 				{
-					list.Add("RateUsActive");
+					choices.Add("RateUsActive");
 				}
-				if (ePromo.ready && !ePromo.clicked && text != "PromoActive")
+				if (ePromo.ready && !ePromo.clicked && lastFeature != "PromoActive")
 				{
-					list.Add("PromoActive");
+					choices.Add("PromoActive");
 				}
-				if (coins >= 50 && coins < 100 && text != "SmashStars")
+				if (coins >= 50 && coins < 100 && lastFeature != "SmashStars")
 				{
-					list.Add("SmashStars");
+					choices.Add("SmashStars");
 				}
-				if (!coinDoubler && eIAP.ready && text != "CoinDoublerActive")
+				if (!coinDoubler && eIAP.ready && lastFeature != "CoinDoublerActive")
 				{
-					list.Add("CoinDoublerActive");
+					choices.Add("CoinDoublerActive");
 				}
-				if (eBonusTimer.MinutesToGo() != "0:00" && text != "SmashTime")
+				if (eBonusTimer.MinutesToGo() != "0:00" && lastFeature != "SmashTime")
 				{
-					list.Add("SmashTime");
+					choices.Add("SmashTime");
 				}
 				if (upsellID != 0)
 				{
-					list.Add("UpsellActive");
-					list.Add("UpsellActive");
+					choices.Add("UpsellActive");
+					choices.Add("UpsellActive");
 				}
-				text2 = list[Random.Range(0, list.Count)];
+				newFeature = choices[Random.Range(0, choices.Count)];
 			}
 		}
-		feature = text2;
+		feature = newFeature;
 		if (feature == "UpsellActive")
 		{
 			gameObject.BroadcastMessage("UpdateUpsellIcon", SendMessageOptions.DontRequireReceiver);
@@ -1303,18 +1288,18 @@ public class GameControl : MonoBehaviour
 
 	private int RandomLockedID()
 	{
-		List<int> list = new List<int>();
+		List<int> lockedIDs = new List<int>();
 		int result = 0;
 		for (int i = 1; i < maxRandom; i++)
 		{
 			if (themes[i].status == "locked")
 			{
-				list.Add(i);
+				lockedIDs.Add(i);
 			}
 		}
-		if (list.Count > 0)
+		if (lockedIDs.Count > 0)
 		{
-			result = list[Random.Range(0, list.Count)];
+			result = lockedIDs[Random.Range(0, lockedIDs.Count)];
 		}
 		return result;
 	}
@@ -1337,8 +1322,7 @@ public class GameControl : MonoBehaviour
 
 	public void FeatureShow()
 	{
-		string text = feature;
-		switch (text)
+		switch (feature)
 		{
 		case "InviteRewardActive":
 		case "InviteFriendsActive":
@@ -1398,8 +1382,8 @@ public class GameControl : MonoBehaviour
 
 	public void CheatFreebieIncr(int howMuch)
 	{
-		int @int = PlayerPrefs.GetInt("freebieCount");
-		PlayerPrefs.SetInt("freebieCount", @int + 1);
+		int freebieCount = PlayerPrefs.GetInt("freebieCount");
+		PlayerPrefs.SetInt("freebieCount", freebieCount + 1);
 		RefreshUI();
 	}
 
@@ -1412,20 +1396,20 @@ public class GameControl : MonoBehaviour
 		}
 		else
 		{
-			int num = eTimer.TimeLeft("coinDoubler");
-			if (Mathf.Abs(num) > 60 * (videoDoublerMinutes + 1))
+			int secondsLeft = eTimer.TimeLeft("coinDoubler");
+			if (Mathf.Abs(secondsLeft) > 60 * (videoDoublerMinutes + 1))
 			{
 				coinDoubler = false;
 				eTimer.ClearTimer("coinDoubler");
 			}
-			else if (num <= 0)
+			else if (secondsLeft <= 0)
 			{
 				coinDoubler = false;
 			}
 			else
 			{
 				coinDoubler = true;
-				result = ConvertTime(num);
+				result = ConvertTime(secondsLeft);
 			}
 		}
 		return result;
@@ -1434,8 +1418,7 @@ public class GameControl : MonoBehaviour
 	public string GetData(string whichVar)
 	{
 		string result = string.Empty;
-		string text = whichVar;
-		switch (text)
+		switch (whichVar)
 		{
 		case "doubler_desc":
 			result = string.Format(eTranslate.Translate("doubler_desc"), videoDoublerMinutes);
@@ -1786,11 +1769,9 @@ public class GameControl : MonoBehaviour
 
 	private void ResetObstacles()
 	{
-		GameObject[] array = obstacles;
-		for (int i = 0; i < array.Length; i++)
+		foreach (GameObject obstacle in obstacles)
 		{
-			GameObject gameObject = array[i];
-			gameObject.SetActive(false);
+			obstacle.SetActive(false);
 		}
 	}
 
@@ -1904,10 +1885,8 @@ public class GameControl : MonoBehaviour
 	private void UpdateThemeCount()
 	{
 		unlockedThemes = 0;
-		Theme[] array = themes;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Theme theme in themes)
 		{
-			Theme theme = array[i];
 			if (theme.status == "unlocked")
 			{
 				unlockedThemes++;
@@ -1922,10 +1901,8 @@ public class GameControl : MonoBehaviour
 	private void CalculateAggregateScore()
 	{
 		aggregateScore = 0;
-		Theme[] array = themes;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Theme theme in themes)
 		{
-			Theme theme = array[i];
 			aggregateScore += PlayerPrefs.GetInt("bestScore_" + theme.id);
 		}
 	}
@@ -1956,8 +1933,8 @@ public class GameControl : MonoBehaviour
 		eTracker.IncrInt("games_played", 1, false);
 		eTracker.IncrInt("points_scored", score, false);
 		eTracker.IncrInt("coins_collected", coins - startCoins, false);
-		int @int = PlayerPrefs.GetInt("bestScore_" + themes[themeID].id);
-		if (score > @int)
+		int themeBestScore = PlayerPrefs.GetInt("bestScore_" + themes[themeID].id);
+		if (score > themeBestScore)
 		{
 			PlayerPrefs.SetInt("bestScore_" + themes[themeID].id, score);
 			themeBest = true;
@@ -1976,12 +1953,9 @@ public class GameControl : MonoBehaviour
 		eSocial.ReportProgress("ACHIEVEMENT_ID_GAMES_1000", Mathf.Clamp(eTracker.GetInt("games_played", 0) * 100 / 1000f, 0f, 100f));
 		eSocial.ReportScore(score, "LEADERBOARD_ID_SCORE");
 		eSocial.ReportScore(aggregateScore, "LEADERBOARD_ID_AGGREGATE_SCORE");
-		uint num = 1u;
-		eQuests.IncrementEvent("EVENT_ID_GAME_PLAYED", num);
-		num = (uint)score;
-		eQuests.IncrementEvent("EVENT_ID_POINTS_SCORED", num);
-		num = (uint)(coins - startCoins);
-		eQuests.IncrementEvent("EVENT_ID_COINS_COLLECTED", num);
+		eQuests.IncrementEvent("EVENT_ID_GAME_PLAYED", 1);
+		eQuests.IncrementEvent("EVENT_ID_POINTS_SCORED", (uint)score);
+		eQuests.IncrementEvent("EVENT_ID_COINS_COLLECTED", (uint)(coins - startCoins));
 		RefreshUI();
 		Invoke("GameOverMenu", 2f);
 	}
@@ -1993,21 +1967,21 @@ public class GameControl : MonoBehaviour
 
 	private void QuestClaimed(string rewardData)
 	{
-		string[] array = rewardData.Split(':');
-		if (array.Length == 2)
+		string[] rewardParts = rewardData.Split(':');
+		if (rewardParts.Length == 2)
 		{
-			if (array[0] == "clams")
+			if (rewardParts[0] == "clams")
 			{
-				ClaimClams(int.Parse(array[1]));
+				ClaimClams(int.Parse(rewardParts[1]));
 			}
-			else if (array[0] == "theme")
+			else if (rewardParts[0] == "theme")
 			{
-				int num = ThemeGetOrder(array[1]);
-				ThemeUnlock(num, true);
+				int rewardThemeID = ThemeGetOrder(rewardParts[1]);
+				ThemeUnlock(rewardThemeID, true);
 			}
 			else
 			{
-				ClaimReward(int.Parse(array[1]));
+				ClaimReward(int.Parse(rewardParts[1]));
 			}
 		}
 		else
@@ -2036,25 +2010,25 @@ public class GameControl : MonoBehaviour
 		{
 			if (unlocked100)
 			{
-				int num = ThemeGetOrder("Centurion");
-				int num2 = PlayerPrefs.GetInt("theme_" + themes[num].id);
-				bool flag = false;
-				if (num2 % 5 == 0)
+				int centurionID = ThemeGetOrder("Centurion");
+				int unlockCount = PlayerPrefs.GetInt("theme_" + themes[centurionID].id);
+				bool showMenu = false;
+				if (unlockCount % 5 == 0)
 				{
-					flag = true;
+					showMenu = true;
 				}
-				num2++;
-				if (num2 > 1 && num2 % 5 == 0)
+				unlockCount++;
+				if (unlockCount > 1 && unlockCount % 5 == 0)
 				{
-					flag = true;
+					showMenu = true;
 				}
-				if (flag)
+				if (showMenu)
 				{
-					ThemeUnlock(num, true);
+					ThemeUnlock(centurionID, true);
 				}
 				else
 				{
-					ThemeUnlock(num, false);
+					ThemeUnlock(centurionID, false);
 					gameObject.BroadcastMessage("DoAction", "GameOver", SendMessageOptions.DontRequireReceiver);
 				}
 			}
@@ -2142,8 +2116,8 @@ public class GameControl : MonoBehaviour
 		{
 			return string.Empty;
 		}
-		int num = Mathf.FloorToInt(seconds / 60f);
-		int num2 = seconds - num * 60;
-		return string.Format("{0:00}:{1:00}", num, num2);
+		int minutes = Mathf.FloorToInt(seconds / 60f);
+		int secondsLeft = seconds - minutes * 60;
+		return string.Format("{0:00}:{1:00}", minutes, secondsLeft);
 	}
 }
