@@ -36,7 +36,7 @@ public class FPSUI : MonoBehaviour {
     }
     float msec = deltaTime * 1000.0f;
     float fps = 1.0f / deltaTime;
-    float minutes = Time.deltaTime;
+    float frameTime = Time.deltaTime;
     // Red below 10 fps, yellow below 30, green otherwise.
     if (fps < 10) {
       style.normal.textColor = new Color(1.0f, 0.0f, 0.0f, 1.0f);
@@ -48,7 +48,7 @@ public class FPSUI : MonoBehaviour {
       style.normal.textColor = new Color(0.0f, 1.0f, 0.0f, 1.0f);
     }
     // Time.deltaTime is 0 while timeScale is 0, and then the label becomes fully transparent.
-    if (minutes == 0) {
+    if (frameTime == 0) {
       style.normal.textColor = new Color(0f, 0f, 0f, 0f);
     }
     string text = string.Format("{0:0.0} fps ({1:0.0} ms)", fps, msec);

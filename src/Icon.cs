@@ -23,10 +23,10 @@ public class Icon : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-		MeshRenderer renderers = gameObject.GetComponentInChildren<MeshRenderer>();
+		MeshRenderer meshRenderer = gameObject.GetComponentInChildren<MeshRenderer>();
 		// .material gives this renderer its own material instance, so a texture swap changes only
 		// this icon.
-		baseMaterial = renderers.material;
+		baseMaterial = meshRenderer.material;
 
 		// initial rest pos
 

@@ -43,7 +43,7 @@ public class ScrollFeatured : MonoBehaviour
 	{
 		for(int i=0 ; i<buttons.Count ; i++)
 		{
-			string activeState = ActiveState(buttons[i]);
+			ActiveState(buttons[i]);
 		}
 	}
 
@@ -141,7 +141,7 @@ public class ScrollFeatured : MonoBehaviour
 	/// </summary>
 	string ActiveState(Transform button)
 	{
-		string br = "active";
+		string state = "active";
 
 		switch(button.name)
 		{
@@ -152,7 +152,7 @@ public class ScrollFeatured : MonoBehaviour
 			case "OpenChest":
 				if(eBonusTimer.MinutesToGo() != "0:00")
 				{
-					br = "visible";
+					state = "visible";
 				}
 				break;
 
@@ -160,21 +160,21 @@ public class ScrollFeatured : MonoBehaviour
 				// Greys out only when coins are under 100 and clams are under 10.
 				if(gameControl.coins < 100 && gameControl.clams < 10)
 				{
-					br = "visible";
+					state = "visible";
 				}
 				break;
 
 			case "WatchVideo":
 				if(!eAds.VideoIsReady())
 				{
-					br = "visible";
+					state = "visible";
 				}
 				break;
 
 			case "CoinDoubler":
 				if(gameControl.coinDoublerUnlocked)
 				{
-					br = "hidden";
+					state = "hidden";
 				}
 				break;
 
@@ -182,14 +182,14 @@ public class ScrollFeatured : MonoBehaviour
 			case "Upsell":
 				if(!eIAP.ready)
 				{
-					br = "hidden";
+					state = "hidden";
 				}
 				break;
 
 			case "Promo":
 				if(!ePromo.ready)
 				{
-					br = "hidden";
+					state = "hidden";
 				}
 				break;
 
@@ -197,7 +197,7 @@ public class ScrollFeatured : MonoBehaviour
 				break;
 		}
 
-		if(br == "hidden")
+		if(state == "hidden")
 		{
 			button.gameObject.SetActive(false);
 		}
@@ -207,7 +207,7 @@ public class ScrollFeatured : MonoBehaviour
 		}
 
 		CanvasGroup canvasGroup = button.transform.GetComponent<CanvasGroup>();
-		if(br == "visible")
+		if(state == "visible")
 		{
 			canvasGroup.interactable = false;
 			canvasGroup.alpha = 0.5f;
@@ -218,7 +218,7 @@ public class ScrollFeatured : MonoBehaviour
 			canvasGroup.alpha = 1.0f;
 		}
 
-		return br;
+		return state;
 	}
 
 	/// <summary>
